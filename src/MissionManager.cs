@@ -1,0 +1,63 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class MissionManager
+{
+    static public MissionManager Instance;
+	public List<Mission> missionScores = new List<Mission>();
+
+    public MissionManager()
+    {
+        Instance = this;
+    }
+    /// <summary>
+    /// Rebuilds scores from scratch with every amount at zero; requested amounts are ignored here.
+    /// </summary>
+    public void InitScore(List<Mission> missions)
+    {
+        missionScores.Clear();
+        for (int i = 0; i < missions.Count; i++)
+        {
+            Mission newMission = new Mission(0, missions[i].type);
+            missionScores.Add(newMission);
+        }
+
+    }
+
+    /// <summary>
+    /// Scores for goal types not set up by InitScore are silently dropped.
+    /// </summary>
+    public void AddScore(int amount, MissionType missionType)
+    {
+        Mission mission = missionScores.Find(obj => obj.type == missionType);
+        if (mission != null)
+        {
+            mission.amount += amount;
+        }
+    }
+
+    public Mission GetMission(MissionType missionType)
+    {
+        return missionScores.Find(obj => obj.type == missionType);
+    }
+
+	public bool IsWin()
+	{
+        // Only the Egg goal decides the result; other goals are read but never fail the level.
+        foreach (Mission missions in LevelData.requestMissions)
+		{
+			Mission request = missions;
+			// Throws if InitScore was not given this goal type, since GetMission then returns
+			// null.
+			int missionScores = GetMission(request.type).amount;
+			int MyMissionScores = MyInfo.Instance.m_nMissionScore;
+			if (missions.type == MissionType.Egg) {
+				if (missionScores < MyMissionScores)
+					return false;
+			}
+		}
+
+		return true;
+	}
+
+}
