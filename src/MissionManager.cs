@@ -43,7 +43,7 @@ public class MissionManager
 
 	public bool IsWin()
 	{
-        // Only the Egg goal decides the result; other goals are read but never fail the level.
+        // Only the Score goal decides the result; other goals are read but never fail the level.
         foreach (Mission missions in LevelData.requestMissions)
 		{
 			Mission request = missions;
@@ -51,7 +51,7 @@ public class MissionManager
 			// null.
 			int missionScores = GetMission(request.type).amount;
 			int MyMissionScores = MyInfo.Instance.m_nMissionScore;
-			if (missions.type == MissionType.Egg) {
+			if (missions.type == MissionType.Score) {
 				if (missionScores < MyMissionScores)
 					return false;
 			}

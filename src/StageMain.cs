@@ -314,7 +314,11 @@ public class StageMain : MonoBehaviour
 		if( MyInfo.Instance.SaveAttendEnd == 1 )
 		{
 			GameObject AttendObj		= GameObject.Find( "DailyCheck" );
-			AttendObj.SetActive(false);
+			// the seventh check-in of this start has hidden it already
+			if( null != AttendObj )
+			{
+				AttendObj.SetActive(false);
+			}
 		}
 
 		ShowHelp();
@@ -548,6 +552,7 @@ public class StageMain : MonoBehaviour
 
     private void UpdateHeartTime()
     {
+		m_nAddHeart = 0;
         int nTime = MyInfo.Instance.ShowNowHeartTime();
 
         if (nTime < 0)

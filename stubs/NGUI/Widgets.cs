@@ -1,0 +1,62 @@
+// Stand-ins for NGUI's widgets: UIWidget/UILabel/UISprite (text, sprite name, colour, alpha), UIPanel's clip
+// range, UISlider and UIToggle values (a click flips a toggle, or checks it within its group), NGUITools.
+using UnityEngine;
+
+public class UIWidget : MonoBehaviour
+{
+	public Color color = Color.white;
+	public float alpha = 1f;
+	public int depth;
+	public int width = 100, height = 100;
+}
+
+public class UILabel : UIWidget
+{
+	public string text = "";
+}
+
+public class UISprite : UIWidget
+{
+	public string spriteName = "";
+	public void MakePixelPerfect() { }
+}
+
+public class UIPanel : MonoBehaviour
+{
+	public Vector4 clipRange;
+}
+
+public class UISlider : MonoBehaviour
+{
+	public float value;
+	public float sliderValue { get { return value; } set { this.value = value; } }
+}
+
+public class UIToggle : MonoBehaviour
+{
+	public int group;
+	public bool value;
+	public bool isChecked { get { return value; } set { this.value = value; } }
+
+	void OnClick()
+	{
+		if( !enabled ) return;
+		if( group == 0 ) { value = !value; return; }
+		foreach( UIToggle other in (UIToggle[])Resources.FindObjectsOfTypeAll( typeof(UIToggle) ) )
+			if( other.group == group && other != this ) other.value = false;
+		value = true;
+	}
+}
+
+public class AnimatedAlpha : MonoBehaviour
+{
+	public float alpha = 1f;
+}
+
+public static class NGUITools
+{
+	public static float soundVolume = 1f;
+	// both ends included
+	public static int RandomRange( int min, int max ) { return Random.Range( min, max + 1 ); }
+	public static void Destroy( Object obj ) { Object.Destroy( obj ); }
+}
