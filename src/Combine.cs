@@ -17,7 +17,7 @@ public class Combine
 	/// <summary>
 	/// Removes every piece of the run that is still on the board, counts it for the goals, arms a
 	/// line piece's blast, and damages the blocks under the pieces (glass, plate) and beside them
-	/// (stone, chocolate), each block once per run. A piece already removed by another run is
+	/// (stone, chocolate, the boss), each block once per run. A piece already removed by another run is
 	/// skipped.
 	/// </summary>
 	public void Destroy()
@@ -133,6 +133,13 @@ public class Combine
 		else if( square.type == SquareType.block_choco )
 		{
 			square.type = SquareType.normal;
+			// a move that breaks chocolate does not let it spread
+			GamePlay.Instance.m_IsMakeChoco = false;
+		}
+		else if( square.type == SquareType.block_boss )
+		{
+			GamePlay.Instance.BreakBoss();
+			return;
 		}
 		else
 		{

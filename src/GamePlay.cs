@@ -47,6 +47,18 @@ public class GamePlay : MonoBehaviour
 	public List<int> m_nSpecialItems=new List<int>();
 	public ItemType m_TestItemType=ItemType.blue;
 
+	// the boss's life (0: no boss, or beaten) and the moves since its last attack
+	public int m_nBossLife=0;
+	private int m_nBossTurn=0;
+	// the booster waiting for a tapped piece (E_ITEM_TYPE), -1 none; the stage's item ids 1..6, 0 none
+	public int m_nSelItem=-1;
+	private int[] m_nItemId=new int[3];
+	// pieces counted toward the bonus turn
+	public int m_nBonusCnt=0;
+	private UILabel m_LabelBoss;
+	private UILabel m_LabelBonus;
+	private UILabel[] m_LabelItem=new UILabel[3];
+
 	void Awake()
 	{
 		Instance = this;
@@ -73,6 +85,7 @@ public class GamePlay : MonoBehaviour
 			m_LabelBlock.gameObject.SetActive(false);
 		}
 		UpdateHud();
+		InitObstacles();
 
 		Map.Instance.LoadMap(LevelData.m_nMap);
 	}
@@ -117,6 +130,12 @@ public class GamePlay : MonoBehaviour
 			return;
 		}
 		UnHint();
+
+		if( -1 != m_nSelItem )
+		{
+			UseItem(m_nSelItem, itemObject.itemScript);
+			return;
+		}
 
 		Item item = itemObject.itemScript;
 		if( null == selectedItem || selectedItem == item )
@@ -166,14 +185,18 @@ public class GamePlay : MonoBehaviour
 
 		yield return new WaitForSeconds(SWAP_TIME);
 
+		// the chocolate spreads after a move unless Combine breaks some
+		m_IsMakeChoco = true;
 		if( SwapSpecial(item1, item2) || Map.Instance.CheckCombine() )
 		{
 			// Map unblocks the input when the board settles
 			m_nMoveCnt--;
 			UpdateHud();
+			CountMove();
 		}
 		else
 		{
+			m_IsMakeChoco = false;
 			// no match: back again, no move spent
 			item1.DropIn(sq1);
 			item2.DropIn(sq2);
@@ -286,6 +309,7 @@ public class GamePlay : MonoBehaviour
 	public void CheckWin()
 	{
 		UpdateHud();
+		CheckTuto();
 		if( IsEnd )
 		{
 			return;
@@ -324,7 +348,7 @@ public class GamePlay : MonoBehaviour
 			return false;
 		}
 
-		return 0 == MyInfo.Instance.m_nMissionBlockCnt;
+		return 0 == MyInfo.Instance.m_nMissionBlockCnt && 0 == m_nBossLife;
 	}
 
 	/// <summary>
@@ -511,20 +535,290 @@ public class GamePlay : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// The HUD of the obstacles: the boss's life from the stage's table when the level has a boss,
+	/// a button for each item of the stage with the player's count, the bonus turn's count.
+	/// </summary>
+	private void InitObstacles()
+	{
+		int nStage = MyInfo.Instance.m_nStage;
+		if( 0 <= System.Array.IndexOf(LevelData.m_nMap, (int)SquareType.block_boss) )
+		{
+			m_nBossLife = StageData.m_BossData[nStage].m_Boss1Life;
+		}
+		m_LabelBoss = GameObject.Find("Label (Boss)").GetComponent<UILabel>();
+		m_LabelBoss.gameObject.SetActive(0 < m_nBossLife);
+		m_LabelBonus = GameObject.Find("Label (Bonus)").GetComponent<UILabel>();
+
+		m_nItemId[0] = StageData.m_ItemData[nStage].m_Item1;
+		m_nItemId[1] = StageData.m_ItemData[nStage].m_Item2;
+		m_nItemId[2] = StageData.m_ItemData[nStage].m_Item3;
+		for(int i=0; i<m_nItemId.Length; i++)
+		{
+			GameObject btn = GameObject.Find(string.Format("Button (Item)-{0}", i));
+			m_LabelItem[i] = GameObject.Find(string.Format("Label (ItemCnt)-{0}", i)).GetComponent<UILabel>();
+			if( 0 == m_nItemId[i] )
+			{
+				btn.SetActive(false);
+				continue;
+			}
+			btn.GetComponent<UISprite>().spriteName = string.Format("Item-{0}", m_nItemId[i] - 1);
+		}
+		UpdateObstacleHud();
+	}
+
+	private void UpdateObstacleHud()
+	{
+		m_LabelBoss.text = string.Format("Boss {0}", m_nBossLife);
+		m_LabelBonus.text = string.Format("Bonus {0}/{1}", m_nBonusCnt, StageData.m_BonusTrunData[MyInfo.Instance.m_nStage].m_nMaxCnt);
+		for(int i=0; i<m_nItemId.Length; i++)
+		{
+			if( 0 != m_nItemId[i] )
+			{
+				m_LabelItem[i].text = MyInfo.Instance.GetItemCount(m_nItemId[i] - 1).ToString();
+			}
+		}
+	}
+
+	// a move spent: the boss's attack period, the tutorial's step
+	private void CountMove()
+	{
+		if( 0 < m_nBossLife )
+		{
+			m_nBossTurn++;
+			if( StageData.m_BossData[MyInfo.Instance.m_nStage].m_BossAttackTurn <= m_nBossTurn )
+			{
+				m_nBossTurn = 0;
+				m_IsMakeBossAttack = true;
+			}
+		}
+
+		if( IsTuto() )
+		{
+			MyInfo.Instance.m_nTutoCnt++;
+		}
+	}
+
+	// the first stage's tutorial: Map fills it with the demo and its refills follow m_nTutoCnt 1 and 2
+	private bool IsTuto()
+	{
+		return 0 == MyInfo.Instance.m_nStage && 0 == MyInfo.Instance.SaveTuto1;
+	}
+
+	// the board settled after the tutorial's second move: it ends, the next play rolls pieces
+	private void CheckTuto()
+	{
+		if( IsTuto() && 2 <= MyInfo.Instance.m_nTutoCnt )
+		{
+			MyInfo.Instance.m_nTutoCnt = 3;
+			MyInfo.Instance.SaveTuto1 = 1;
+		}
+	}
+
+	/// <summary>
+	/// Where the chocolate spreads after a move that broke none: a normal square next to a
+	/// chocolate, at random; null when there is none.
+	/// </summary>
 	public Square IsCheckChoco()
 	{
-		return null;
+		Map map = Map.Instance;
+		List<Square> squares = new List<Square>();
+		for(int i=0; i<map.squares.Count; i++)
+		{
+			Square square = map.squares[i];
+			if( square.type == SquareType.normal &&
+			    ( IsChoco(map.GetSquare(square.row + 1, square.col)) || IsChoco(map.GetSquare(square.row - 1, square.col)) ||
+			      IsChoco(map.GetSquare(square.row, square.col + 1)) || IsChoco(map.GetSquare(square.row, square.col - 1)) ) )
+			{
+				squares.Add(square);
+			}
+		}
+
+		if( 0 == squares.Count )
+		{
+			return null;
+		}
+		return squares[Random.Range(0, squares.Count)];
 	}
 
+	private bool IsChoco(Square square)
+	{
+		return null != square && square.type == SquareType.block_choco;
+	}
+
+	// the square becomes chocolate and its piece goes
 	public void MakeChoco(int nRow, int nCol)
 	{
+		Square square = Map.Instance.GetSquare(nRow, nCol);
+		if( null != square.item )
+		{
+			Destroy(square.item.itemObject.gameObject);
+			square.item = null;
+		}
+		square.type = SquareType.block_choco;
+		square.LoadObject();
 	}
 
+	// Combine: a removal next to the boss takes one life, once for all the pieces it removes
+	public void BreakBoss()
+	{
+		if( m_IsAreaBreakBoss || 0 >= m_nBossLife )
+		{
+			return;
+		}
+		m_IsAreaBreakBoss = true;
+		m_nBossLife--;
+		UpdateObstacleHud();
+	}
+
+	/// <summary>
+	/// The boss's attack when its period is up: a normal square with a piece, at random, becomes
+	/// block_bossattack1, which holds the piece until a match takes it.
+	/// </summary>
 	public void StartMakeBossAttack()
 	{
+		IsCheckBossAttack = false;
+		if( 0 >= m_nBossLife )
+		{
+			return;
+		}
+
+		List<Square> squares = Map.Instance.squares.FindAll(s => s.type == SquareType.normal && null != s.item);
+		if( 0 == squares.Count )
+		{
+			return;
+		}
+		Square square = squares[Random.Range(0, squares.Count)];
+		square.type = SquareType.block_bossattack1;
+		square.LoadObject();
+		IsCheckBossAttack = true;
 	}
 
+	// a booster button: BREAK, CHANGE, DLINE and AREA wait for a tapped piece, TURN and SPECIAL go at once
+	private void OnItem(GameObject btn)
+	{
+		if( m_IsBlockInput || IsEnd || IsItemUse2 )
+		{
+			return;
+		}
+
+		// "Button (Item)-0".."-2"
+		int nType = m_nItemId[int.Parse(btn.name.Substring(btn.name.Length - 1))] - 1;
+		if( 0 >= MyInfo.Instance.GetItemCount(nType) )
+		{
+			return;
+		}
+
+		if( (int)E_ITEM_TYPE.E_ITEM_TURN == nType || (int)E_ITEM_TYPE.E_ITEM_SPECIAL == nType )
+		{
+			UseItem(nType, null);
+		}
+		else
+		{
+			m_nSelItem = nType;
+		}
+	}
+
+	// spends one of the booster, counts the daily item quest and sets it off
+	private void UseItem(int nType, Item item)
+	{
+		m_nSelItem = -1;
+		MyInfo.Instance.UpdateItemCount(nType, MyInfo.Instance.GetItemCount(nType) - 1);
+		MyInfo.Instance.UpdateQuest(3, 0, nType, 0);
+		UpdateObstacleHud();
+		FireItem(nType, item);
+	}
+
+	/// <summary>
+	/// The effect of a booster kind (E_ITEM_TYPE) on a piece. One that removes pieces locks the
+	/// input and the boosters until the board settles.
+	/// </summary>
+	private void FireItem(int nType, Item item)
+	{
+		int nSnackCnt = StageData.m_stagedata[MyInfo.Instance.m_nStage].nSnackMaxCnt;
+		E_ITEM_TYPE type = (E_ITEM_TYPE)nType;
+
+		if( E_ITEM_TYPE.E_ITEM_TURN == type )
+		{
+			Map.Instance.ReGenItems();
+			return;
+		}
+		if( E_ITEM_TYPE.E_ITEM_SPECIAL == type )
+		{
+			// an h-line, a v-line or a cross of one of the stage's colours, for the generators
+			int nColor = Random.Range(0, nSnackCnt);
+			int nKind = Random.Range(0, 3);
+			m_nSpecialItems.Add(2 == nKind ? (int)ItemType.bcross + nColor : (int)ItemType.hbline + nColor*2 + nKind);
+			return;
+		}
+
+		Square square = item.staySquare;
+		if( E_ITEM_TYPE.E_ITEM_CHANGE == type )
+		{
+			// another colour of the stage
+			Item newItem = new Item((ItemType)(((int)item.type + Random.Range(1, nSnackCnt)) % nSnackCnt));
+			newItem.SetPosition(new Vector3(square.PositionX, square.PositionY, square.PositionZ));
+			newItem.Replace(item);
+			if( !Map.Instance.CheckCombine() )
+			{
+				return;
+			}
+		}
+		else if( E_ITEM_TYPE.E_ITEM_BREAK == type )
+		{
+			Map.Instance.LinkCheckCombine2(square.row, square.col);
+			Map.Instance.LinkRemove(0.1f, true, true);
+		}
+		else if( E_ITEM_TYPE.E_ITEM_DLINE == type )
+		{
+			LineASpecial(square.row, square.col, 0, true, true);
+		}
+		else
+		{
+			// the piece and the cells around it
+			Map.Instance.LinkCheckCombine2(square.row, square.col);
+			AreaSpecial(item.itemObject, true, true);
+		}
+
+		BlockInput(true);
+		IsItemUse2 = true;
+	}
+
+	/// <summary>
+	/// Stage Rotate Bonus: each piece MyInfo.CheckMission counts (not the plates and boxes, 100
+	/// and 200) adds one; at the stage's count a skill of MyInfo.GetBonusTurnSkill (1..6, a
+	/// booster kind + 1) goes off on a piece once the board has settled.
+	/// </summary>
 	public void CheckUpdateBonusTurn(int nType)
 	{
+		if( 100 <= nType )
+		{
+			return;
+		}
+
+		m_nBonusCnt++;
+		if( StageData.m_BonusTrunData[MyInfo.Instance.m_nStage].m_nMaxCnt <= m_nBonusCnt )
+		{
+			m_nBonusCnt = 0;
+			StartCoroutine("OnBonusTurn", MyInfo.Instance.GetBonusTurnSkill());
+		}
+		UpdateObstacleHud();
+	}
+
+	private IEnumerator OnBonusTurn(int nSkill)
+	{
+		// never inside the removal that counted the piece
+		do
+		{
+			yield return null;
+		}
+		while( m_IsBlockInput || IsItemUse2 );
+		if( IsEnd )
+		{
+			yield break;
+		}
+
+		List<Square> squares = Map.Instance.squares.FindAll(s => s.CanMoveItemOut());
+		FireItem(nSkill - 1, squares[Random.Range(0, squares.Count)].item);
 	}
 }

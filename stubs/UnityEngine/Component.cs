@@ -36,6 +36,7 @@ namespace UnityEngine
 		internal string m_strName;
 		internal object m_Wait;
 		internal bool m_IsDone;
+		internal int m_nFrame;
 	}
 
 	public class YieldInstruction { }

@@ -18,6 +18,7 @@ namespace UnityEngine
 		internal static string m_strNextScene;
 		internal static int m_nBuilding;
 		internal static int m_nSerial;
+		internal static int m_nFrame;
 		public static float m_fFrameTime = 0.05f;
 		public static bool IsQuit;
 		public static string SceneName { get; private set; }
@@ -74,6 +75,7 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			Time.time += m_fFrameTime;
+			m_nFrame++;
 			List<Action> later = new List<Action>( m_Later );
 			m_Later.Clear();
 			foreach( Action action in later ) action();
@@ -91,7 +93,7 @@ namespace UnityEngine
 				if( mb.m_IsStarted && mb.enabled && mb.gameObject.activeInHierarchy && !mb.m_IsDestroyed )
 					mb.Call( "Update", null );
 			foreach( Coroutine c in m_Coroutines.ToArray() )
-				if( !c.m_IsDone && Ready( c ) ) Step( c );
+				if( !c.m_IsDone && c.m_nFrame < m_nFrame && Ready( c ) ) Step( c );
 			m_Coroutines.RemoveAll( c => c.m_IsDone );
 			m_KeysUp.Clear();
 			EndOfFrame();
@@ -145,7 +147,7 @@ namespace UnityEngine
 
 		internal static Coroutine StartCoroutine( MonoBehaviour owner, IEnumerator routine, string strName )
 		{
-			Coroutine c = new Coroutine { m_Owner = owner, m_strName = strName };
+			Coroutine c = new Coroutine { m_Owner = owner, m_strName = strName, m_nFrame = m_nFrame };
 			c.m_Stack.Push( routine );
 			m_Coroutines.Add( c );
 			Step( c );

@@ -9,7 +9,7 @@ public static class Level
 		Play.Start();
 		PlayerPrefs.SetInt( "SaveTuto1", 1 );
 		PlayerPrefs.SetInt( "SaveStage", nStage );
-		UnityEngine.Random.m_Random = new System.Random( int.Parse( System.Environment.GetEnvironmentVariable( "SEED" ) ?? "7" ) );
+		UnityEngine.Random.m_Random = new System.Random( 7 );
 		Play.Run( "click Stage-" + nStage, "click Button (Play)", "wait 4" );
 	}
 
