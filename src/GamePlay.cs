@@ -716,6 +716,7 @@ public class GamePlay : MonoBehaviour
 		else
 		{
 			m_nSelItem = nType;
+			selectedItem = null;
 		}
 	}
 
