@@ -5,14 +5,11 @@ using UnityEngine;
 public class UITweener : MonoBehaviour
 {
 	public float duration = 1f;
-	public float delay;
 	public bool ignoreTimeScale = true;
 	public GameObject eventReceiver;
 	public string callWhenFinished;
 	protected float m_fFactor;
 	float m_fDirection = 1f;
-
-	public float tweenFactor { get { return m_fFactor; } }
 
 	void Update()
 	{

@@ -1,13 +1,10 @@
-// Stand-ins for NGUI's widgets: UIWidget/UILabel/UISprite (text, sprite name, colour, alpha), UIPanel's clip
+// Stand-ins for NGUI's widgets: UIWidget/UILabel/UISprite (text, sprite name, height), UIPanel's clip
 // range, UISlider and UIToggle values (a click flips a toggle, or checks it within its group), NGUITools.
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
-	public Color color = Color.white;
-	public float alpha = 1f;
-	public int depth;
-	public int width = 100, height = 100;
+	public int height = 100;
 }
 
 public class UILabel : UIWidget
@@ -18,7 +15,6 @@ public class UILabel : UIWidget
 public class UISprite : UIWidget
 {
 	public string spriteName = "";
-	public void MakePixelPerfect() { }
 }
 
 public class UIPanel : MonoBehaviour
@@ -29,14 +25,12 @@ public class UIPanel : MonoBehaviour
 public class UISlider : MonoBehaviour
 {
 	public float value;
-	public float sliderValue { get { return value; } set { this.value = value; } }
 }
 
 public class UIToggle : MonoBehaviour
 {
 	public int group;
 	public bool value;
-	public bool isChecked { get { return value; } set { this.value = value; } }
 
 	void OnClick()
 	{

@@ -5,11 +5,8 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public static float Round( float f ) { return (float)System.Math.Round( f ); }
-		public static int RoundToInt( float f ) { return (int)System.Math.Round( f ); }
 		public static float Abs( float f ) { return System.Math.Abs( f ); }
 		public static int Abs( int n ) { return System.Math.Abs( n ); }
-		public static float Min( float a, float b ) { return System.Math.Min( a, b ); }
-		public static float Max( float a, float b ) { return System.Math.Max( a, b ); }
 		public static float Clamp01( float f ) { return f < 0 ? 0 : f > 1 ? 1 : f; }
 		public static float Lerp( float a, float b, float t ) { return a + ( b - a ) * Clamp01( t ); }
 	}
@@ -20,14 +17,12 @@ namespace UnityEngine
 		// int: max exclusive; float: max inclusive
 		public static int Range( int min, int max ) { return max <= min ? min : m_Random.Next( min, max ); }
 		public static float Range( float min, float max ) { return min + (float)m_Random.NextDouble() * ( max - min ); }
-		public static float value { get { return (float)m_Random.NextDouble(); } }
 	}
 
 	public static class Time
 	{
 		public static float time { get; internal set; }
 		public static float deltaTime { get { return Player.m_fFrameTime; } }
-		public static float timeScale = 1f;
 	}
 
 	public enum KeyCode { None, A, B, C, D, E, F, Escape }
@@ -35,7 +30,6 @@ namespace UnityEngine
 	public static class Input
 	{
 		public static bool GetKeyUp( KeyCode key ) { return Player.m_KeysUp.Contains( key ); }
-		public static bool GetKeyDown( KeyCode key ) { return Player.m_KeysUp.Contains( key ); }
 	}
 
 	public enum RuntimePlatform { WindowsEditor, Android, IPhonePlayer }
@@ -45,13 +39,10 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static void LoadLevel( string strName ) { Player.m_strNextScene = strName; }
 		public static void Quit() { Player.IsQuit = true; }
-		public static string loadedLevelName { get { return Player.SceneName; } }
 	}
 
 	public static class Debug
 	{
 		public static void Log( object message ) { Player.Print( "[log] " + message ); }
-		public static void LogWarning( object message ) { Log( message ); }
-		public static void LogError( object message ) { Log( message ); }
 	}
 }

@@ -16,7 +16,6 @@ namespace UnityEngine
 		public virtual Transform transform { get { return m_GameObject.transform; } }
 		public override string name { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
 		public T GetComponent<T>() where T : class { return m_GameObject.GetComponent<T>(); }
-		public Component GetComponent( Type type ) { return m_GameObject.GetComponent( type ); }
 		public T GetComponentInChildren<T>() where T : class { return m_GameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : class { return m_GameObject.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>( bool includeInactive ) where T : class { return m_GameObject.GetComponentsInChildren<T>( includeInactive ); }
@@ -96,19 +95,7 @@ namespace UnityEngine
 				if( c.m_Owner == this && c.m_strName == methodName ) c.m_IsDone = true;
 		}
 		public void StopCoroutine( Coroutine routine ) { if( routine != null ) routine.m_IsDone = true; }
-		public void StopAllCoroutines()
-		{
-			foreach( Coroutine c in Player.m_Coroutines )
-				if( c.m_Owner == this ) c.m_IsDone = true;
-		}
 
-		public void Invoke( string methodName, float time ) { StartCoroutine( InvokeLater( methodName, time ) ); }
-		IEnumerator InvokeLater( string methodName, float time )
-		{
-			yield return new WaitForSeconds( time );
-			Call( methodName, null );
-		}
 
-		public static void print( object message ) { Debug.Log( message ); }
 	}
 }

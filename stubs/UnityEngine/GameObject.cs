@@ -68,7 +68,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() where T : class { return GetComponent( typeof(T) ) as T; }
 		public Component GetComponent( Type type ) { return m_Components.Find( c => type.IsInstanceOfType( c ) && !c.m_IsDestroyed ); }
-		public Component GetComponent( string strType ) { return m_Components.Find( c => c.GetType().Name == strType && !c.m_IsDestroyed ); }
 
 		public T[] GetComponents<T>() where T : class { return m_Components.FindAll( c => c is T && !c.m_IsDestroyed ).ConvertAll( c => c as T ).ToArray(); }
 
@@ -101,7 +100,6 @@ namespace UnityEngine
 			foreach( Component c in m_Components.ToArray() )
 				if( c is MonoBehaviour mb && !mb.m_IsDestroyed ) mb.Call( methodName, value );
 		}
-		public void SendMessage( string methodName, object value, SendMessageOptions options ) { SendMessage( methodName, value ); }
 
 		public static GameObject Find( string strName )
 		{
@@ -118,6 +116,4 @@ namespace UnityEngine
 
 		internal string Path() { return ( transform.parent == null ? "" : transform.parent.gameObject.Path() ) + "/" + name; }
 	}
-
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 }

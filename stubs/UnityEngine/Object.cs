@@ -43,8 +43,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType( typeof(T) ); }
-
 		public static Object Instantiate( Object original )
 		{
 			GameObject src = original as GameObject ?? ( original as Component )?.gameObject;
@@ -58,14 +56,6 @@ namespace UnityEngine
 			copy.Activated();
 			if( original is Component ) return (Object)map[original];
 			return copy;
-		}
-
-		public static Object Instantiate( Object original, Vector3 position, Quaternion rotation )
-		{
-			Object o = Instantiate( original );
-			GameObject go = o as GameObject ?? ( o as Component ).gameObject;
-			go.transform.position = position;
-			return o;
 		}
 
 		static GameObject Clone( GameObject src, Transform parent, Dictionary<object, object> map )
@@ -114,5 +104,4 @@ namespace UnityEngine
 		public MultilineAttribute() { }
 		public MultilineAttribute( int lines ) { }
 	}
-	public class SerializeField : Attribute { }
 }

@@ -7,11 +7,7 @@ namespace UnityEngine
 		public bool enabled = true;
 	}
 
-	public class BoxCollider : Collider
-	{
-		public Vector3 size = Vector3.one;
-		public Vector3 center;
-	}
+	public class BoxCollider : Collider { }
 
 	public class AudioClip : Object { }
 
@@ -20,11 +16,8 @@ namespace UnityEngine
 		public AudioClip clip;
 		public bool mute;
 		public bool loop;
-		public float volume = 1f;
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = clip != null; }
-		public void Stop() { isPlaying = false; }
-		public void PlayOneShot( AudioClip clip ) { }
 		public void PlayOneShot( AudioClip clip, float volume ) { }
 	}
 
@@ -41,7 +34,6 @@ namespace UnityEngine
 	{
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
 	}
 
 	public class TextAsset : Object

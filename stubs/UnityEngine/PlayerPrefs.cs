@@ -48,8 +48,6 @@ namespace UnityEngine
 		public static string GetString( string key ) { return GetString( key, "" ); }
 		public static string GetString( string key, string defaultValue ) { return Keys.TryGetValue( key, out string v ) ? v : defaultValue; }
 		public static void SetString( string key, string value ) { Keys[key] = value.Replace( "\n", " " ); Save(); }
-		public static bool HasKey( string key ) { return Keys.ContainsKey( key ); }
 		public static void DeleteAll() { Keys.Clear(); Save(); }
-		public static void Save2() { Save(); }
 	}
 }

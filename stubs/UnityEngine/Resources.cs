@@ -37,8 +37,6 @@ namespace UnityEngine
 			return type.IsInstanceOfType( o ) ? o : null;
 		}
 
-		public static T Load<T>( string path ) where T : Object { return Load( path ) as T; }
-
 		public static Object[] FindObjectsOfTypeAll( Type type )
 		{
 			List<Object> list = new List<Object>();

@@ -12,12 +12,9 @@ namespace UnityEngine
 		internal Vector3 m_LocalPosition;
 		public Vector3 localScale = Vector3.one;
 		public Vector3 localEulerAngles;
-		public Quaternion localRotation = Quaternion.identity;
-		public Quaternion rotation = Quaternion.identity;
 		public override Transform transform { get { return this; } }
 
 		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
-		public Vector3 eulerAngles { get { return localEulerAngles; } set { localEulerAngles = value; } }
 
 		public Vector3 position
 		{
@@ -32,8 +29,6 @@ namespace UnityEngine
 		}
 
 		public Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
-		public int childCount { get { return m_Children.Count; } }
-		public Transform GetChild( int index ) { return m_Children[index]; }
 
 		public void SetParent( Transform newParent )
 		{
@@ -55,7 +50,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild( string strName ) { return Find( strName ); }
 
 		public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
 	}

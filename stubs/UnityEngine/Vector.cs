@@ -1,11 +1,10 @@
-// Stand-ins for UnityEngine.Vector2/3/4, Quaternion and Color: plain value types.
+// Stand-ins for UnityEngine.Vector3 and Vector4: plain value types.
 namespace UnityEngine
 {
 	public struct Vector3
 	{
 		public float x, y, z;
 		public Vector3( float x, float y, float z ) { this.x = x; this.y = y; this.z = z; }
-		public Vector3( float x, float y ) : this( x, y, 0f ) { }
 		public static Vector3 zero { get { return new Vector3( 0, 0, 0 ); } }
 		public static Vector3 one { get { return new Vector3( 1, 1, 1 ); } }
 		public static Vector3 operator +( Vector3 a, Vector3 b ) { return new Vector3( a.x + b.x, a.y + b.y, a.z + b.z ); }
@@ -21,30 +20,9 @@ namespace UnityEngine
 		public override string ToString() { return "(" + x + ", " + y + ", " + z + ")"; }
 	}
 
-	public struct Vector2
-	{
-		public float x, y;
-		public Vector2( float x, float y ) { this.x = x; this.y = y; }
-	}
-
 	public struct Vector4
 	{
 		public float x, y, z, w;
 		public Vector4( float x, float y, float z, float w ) { this.x = x; this.y = y; this.z = z; this.w = w; }
-	}
-
-	public struct Quaternion
-	{
-		public float x, y, z, w;
-		public static Quaternion identity { get { Quaternion q; q.x = q.y = q.z = 0; q.w = 1; return q; } }
-		public static Quaternion Euler( float x, float y, float z ) { return identity; }
-	}
-
-	public struct Color
-	{
-		public float r, g, b, a;
-		public Color( float r, float g, float b, float a ) { this.r = r; this.g = g; this.b = b; this.a = a; }
-		public Color( float r, float g, float b ) : this( r, g, b, 1f ) { }
-		public static Color white { get { return new Color( 1, 1, 1, 1 ); } }
 	}
 }
