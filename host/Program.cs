@@ -90,7 +90,7 @@ public static class Commands
 		if( col != null && col.enabled && ( pos.x != 0 || pos.y != 0 ) ) sb.Append( " @" + pos.x + "," + pos.y );
 		foreach( UIButtonMessage msg in go.GetComponents<UIButtonMessage>() )
 			if( msg.enabled && !string.IsNullOrEmpty( msg.functionName ) )
-				sb.Append( " -> " + ( msg.target == null ? go.name : msg.target.name ) + "." + msg.functionName );
+				sb.Append( " -> " + ( msg.target == null ? msg.m_strTarget ?? go.name : msg.target.name ) + "." + msg.functionName );
 		Player.Output( sb.ToString() );
 		foreach( Transform child in go.transform )
 			if( child.gameObject.activeSelf ) Show( child.gameObject, nDepth + 1 );

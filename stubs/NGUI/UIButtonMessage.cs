@@ -9,7 +9,7 @@ public class UIButtonMessage : MonoBehaviour
 	public GameObject target;
 	public string functionName;
 	public Trigger trigger = Trigger.OnClick;
-	internal string m_strTarget;
+	public string m_strTarget;
 
 	void OnClick()
 	{

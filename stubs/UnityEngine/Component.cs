@@ -18,7 +18,6 @@ namespace UnityEngine
 		public T GetComponent<T>() where T : class { return m_GameObject.GetComponent<T>(); }
 		public T GetComponentInChildren<T>() where T : class { return m_GameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : class { return m_GameObject.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>( bool includeInactive ) where T : class { return m_GameObject.GetComponentsInChildren<T>( includeInactive ); }
 		public void SendMessage( string methodName ) { m_GameObject.SendMessage( methodName ); }
 		public void SendMessage( string methodName, object value ) { m_GameObject.SendMessage( methodName, value ); }
 	}

@@ -14,7 +14,6 @@ namespace UnityEngine
 		public Transform transform { get; private set; }
 		public GameObject gameObject { get { return this; } }
 
-		public GameObject() : this( "New Game Object" ) { }
 		public GameObject( string strName ) : this( strName, true ) { }
 		internal GameObject( string strName, bool IsRegister )
 		{
@@ -77,21 +76,21 @@ namespace UnityEngine
 			return all.Length > 0 ? all[0] : null;
 		}
 
-		public T[] GetComponentsInChildren<T>() where T : class { return GetComponentsInChildren<T>( false ); }
-		public T[] GetComponentsInChildren<T>( bool includeInactive ) where T : class
+		// the active objects' components only, as Unity's default
+		public T[] GetComponentsInChildren<T>() where T : class
 		{
 			List<T> list = new List<T>();
-			Collect( this, list, includeInactive );
+			Collect( this, list );
 			return list.ToArray();
 		}
 
-		static void Collect<T>( GameObject go, List<T> list, bool includeInactive ) where T : class
+		static void Collect<T>( GameObject go, List<T> list ) where T : class
 		{
-			if( !includeInactive && !go.m_IsActive ) return;
+			if( !go.m_IsActive ) return;
 			foreach( Component c in go.m_Components )
 				if( c is T t && !c.m_IsDestroyed ) list.Add( t );
 			foreach( Transform child in go.transform.m_Children )
-				Collect( child.gameObject, list, includeInactive );
+				Collect( child.gameObject, list );
 		}
 
 		public void SendMessage( string methodName ) { SendMessage( methodName, null ); }

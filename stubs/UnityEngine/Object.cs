@@ -45,7 +45,7 @@ namespace UnityEngine
 
 		public static Object Instantiate( Object original )
 		{
-			GameObject src = original as GameObject ?? ( original as Component )?.gameObject;
+			GameObject src = (GameObject)original;
 			Dictionary<object, object> map = new Dictionary<object, object>();
 			Player.m_nBuilding++;
 			GameObject copy = Clone( src, null, map );
@@ -54,7 +54,6 @@ namespace UnityEngine
 				if( o is Component c ) Remap( c, map );
 			Player.m_nBuilding--;
 			copy.Activated();
-			if( original is Component ) return (Object)map[original];
 			return copy;
 		}
 

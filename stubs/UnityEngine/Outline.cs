@@ -41,10 +41,9 @@ namespace UnityEngine
 				}
 				foreach( KeyValuePair<UIButtonMessage, string> kv in targets )
 				{
-					GameObject target = built.FindLast( g => g.name == kv.Value );
-					kv.Key.target = target ?? GameObject.Find( kv.Value );
-					// a prefab's target outside it is looked up again when the one found has gone (scene reloaded)
-					if( target == null && !IsScene ) kv.Key.m_strTarget = kv.Value;
+					kv.Key.target = built.FindLast( g => g.name == kv.Value );
+					// a target outside the outline is looked up by name when clicked
+					if( kv.Key.target == null ) kv.Key.m_strTarget = kv.Value;
 				}
 			}
 			finally { Player.m_nBuilding--; }
