@@ -28,7 +28,7 @@ public static class Commands
 				case "click":
 					GameObject go = GameObject.Find( arg );
 					if( go == null ) { Player.Output( "no active object " + arg ); return; }
-					Player.Click( go );
+					if( !Player.Click( go ) ) { Player.Output( "no touch: " + arg + " has no enabled collider" ); return; }
 					Player.Frame();
 					break;
 				case "tap":
@@ -60,7 +60,8 @@ public static class Commands
 		return sb.ToString();
 	}
 
-	// The active objects under NAME (all when none), with label texts, enabled sprites, what a click sends.
+	// The active objects under NAME (all when none), with label texts, enabled sprites, what a click sends,
+	// muted sources and hinted pieces.
 	static void Show( string strName )
 	{
 		if( strName.Length == 0 )
@@ -86,6 +87,10 @@ public static class Commands
 		if( slider != null ) sb.Append( " =" + slider.value );
 		UIToggle toggle = go.GetComponent<UIToggle>();
 		if( toggle != null ) sb.Append( toggle.value ? " (on)" : " (off)" );
+		AudioSource audio = go.GetComponent<AudioSource>();
+		if( audio != null && audio.mute ) sb.Append( " (muted)" );
+		// only the hint enlarges a piece
+		if( go.GetComponent<ItemObject>() != null && go.transform.localScale.x > 1f ) sb.Append( " (hint)" );
 		Collider col = go.GetComponent<Collider>();
 		if( col != null && col.enabled && ( pos.x != 0 || pos.y != 0 ) ) sb.Append( " @" + pos.x + "," + pos.y );
 		foreach( UIButtonMessage msg in go.GetComponents<UIButtonMessage>() )

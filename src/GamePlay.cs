@@ -70,6 +70,7 @@ public class GamePlay : MonoBehaviour
 		MyInfo.Instance.m_IsFailRestart = false;
 
 		MyInfo.Instance.InitMissionCnt();
+		MyInfo.Instance.UpdateSound();
 		new MissionManager().InitScore(LevelData.requestMissions);
 		m_nMoveCnt = LevelData.m_nMoveLimit;
 

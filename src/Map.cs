@@ -3540,6 +3540,7 @@ public class Map : MonoBehaviour
 	// find move that can make combintation
 	public List<Item> FindNextMove()
 	{
+		nextMoveItems.Clear();
 		for (int typeInt = 0; typeInt < System.Enum.GetNames(typeof(ItemType)).Length; typeInt++)
 		{
 			for (int row = 0; row < maxRow; row++) // Row

@@ -1,5 +1,5 @@
 // Stand-ins for NGUI's widgets: UIWidget/UILabel/UISprite (text, sprite name, height), UIPanel's clip
-// range, UISlider and UIToggle values (a click flips a toggle, or checks it within its group), NGUITools.
+// range, UISlider (within 0..1) and UIToggle values (a click flips a toggle, or checks it within its group), NGUITools.
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
@@ -24,7 +24,8 @@ public class UIPanel : MonoBehaviour
 
 public class UISlider : MonoBehaviour
 {
-	public float value;
+	float m_fValue;
+	public float value { get { return m_fValue; } set { m_fValue = Mathf.Clamp01( value ); } }
 }
 
 public class UIToggle : MonoBehaviour

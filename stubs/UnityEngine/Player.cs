@@ -182,12 +182,16 @@ namespace UnityEngine
 			}
 		}
 
-		// A touch on the object: press, release and click, as NGUI sends them to a collider's object.
-		public static void Click( GameObject go )
+		// A touch on the object: press, release and click, as NGUI sends them to a collider's object; none
+		// reaches an object without an enabled collider.
+		public static bool Click( GameObject go )
 		{
+			Collider col = go.GetComponent<Collider>();
+			if( col == null || !col.enabled ) return false;
 			go.SendMessage( "OnPress", true );
 			go.SendMessage( "OnPress", false );
 			go.SendMessage( "OnClick" );
+			return true;
 		}
 
 		// A touch at a point: the nearest active object with an enabled collider.

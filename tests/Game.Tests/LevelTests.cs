@@ -92,6 +92,19 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void IdleAfterAMoveHintsLivePieces()
+	{
+		Level.Start( 1 );
+		Level.Paint();
+		Level.Set( 8, 0, ItemType.purple );
+		Assert.Equal( 3, Map.Instance.FindNextMove().Count );
+		Level.Tap( 5, 0 );
+		Level.Tap( 6, 0 );
+		Play.Run( "wait 7" );
+		Assert.Equal( 3, Play.Run( "show Panel" ).Split( "(hint)" ).Length - 1 );
+	}
+
+	[Fact]
 	public void LastMoveWithoutGoalsLosesAndTheMapOffersTheStageAgain()
 	{
 		Level.Start( 1 );

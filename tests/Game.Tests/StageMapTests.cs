@@ -308,8 +308,12 @@ public class StageMapTests
 		Assert.Equal( 1, Pref( "EffSound" ) );
 		Assert.True( Obj( "BGM" ).GetComponent<AudioSource>().mute );
 		Assert.Equal( 0f, NGUITools.soundVolume );
+		Play.Run( "click Button (CloseSetting)", "click Stage-1", "click Button (Play)", "wait 1" );
+		Assert.True( Obj( "SoundEffect" ).GetComponent<AudioSource>().mute );
+		Player.LoadScene( "Stage" );
+		Player.Frame();
 
-		Play.Run( "click Button (CloseSetting)", "click Button (Option)" );
+		Play.Run( "click Button (Option)" );
 		Assert.True( Obj( "Toggle (BgmOff)" ).GetComponent<UIToggle>().value );
 		Play.Run( "click Toggle (BgmOn)", "click Toggle (FxSound-On)" );
 		Assert.False( Obj( "BGM" ).GetComponent<AudioSource>().mute );
@@ -443,8 +447,9 @@ public class StageMapTests
 		Assert.NotNull( Obj( "Tutorial (Mission2)-1(Clone)" ) );
 		Play.Run( "click Button (Quest)", "click Fx-Circle (Touch)" );
 		Assert.Null( Obj( "Tutorial (Mission2)-2(Clone)" ) );
-		GameObject tuto = Obj( "Tutorial (Mission2)-3(Clone)" );
-		tuto.SendMessage( "UpdateEggCnt" );
+		Assert.NotNull( Obj( "Tutorial (Mission2)-3(Clone)" ) );
+		Assert.Equal( 0, Pref( "SaveChip" ) );
+		Play.Run( "wait 1" );
 		Assert.Equal( 1, Pref( "SaveChip" ) );
 		Assert.Equal( "x1", Label( "Label (EggQuanty)" ) );
 		Assert.True( Obj( "Label (EggQuanty)" ).GetComponent<TweenScale>().enabled );
