@@ -566,16 +566,6 @@ public class DailyAttend : MonoBehaviour
         {
             ShowQuest();
 
-            //출석 부
-            if (MyInfo.Instance.SaveAttendCount == 6)
-            {
-                MyInfo.Instance.SaveAttendEnd = 1;
-
-                GameObject targetObj = GameObject.Find("DailyCheck");
-
-                targetObj.SetActive(false);
-            }
-
         // SaveMonth and SaveDay already hold today, set by SetAttend. SaveMonth2 and SaveDay2 hold
         // the last check-in, and a SaveDay2 of 0 means there has never been one. Consecutive days
         // extend the streak, and a gap restarts it at 1.
@@ -605,12 +595,12 @@ public class DailyAttend : MonoBehaviour
             }
             else
             {
-                // Across a month boundary, the last check-in is shifted back by the length of its
+                // Into the next month, the last check-in is shifted back by the length of its
                 // month. For example, if the last check-in was 31 of a 31-day month and today is
-                // day 1, then 1 - (31 - 31) = 1 and the streak continues.
+                // day 1 of the month after, then 1 - (31 - 31) = 1 and the streak continues.
                 int nLastDay = DateTime.DaysInMonth(MyInfo.Instance.SaveYear, MyInfo.Instance.SaveMonth2);
 
-                if (MyInfo.Instance.SaveDay - (MyInfo.Instance.SaveDay2 - nLastDay) == 1)
+                if (MyInfo.Instance.SaveDay - (MyInfo.Instance.SaveDay2 - nLastDay) == 1 && MyInfo.Instance.SaveMonth == MyInfo.Instance.SaveMonth2 % 12 + 1)
                 {
                     MyInfo.Instance.SaveAttendCount += 1;
                 }
@@ -625,6 +615,16 @@ public class DailyAttend : MonoBehaviour
             MyInfo.Instance.SaveDay = m_nNowDay;
             MyInfo.Instance.SaveDay2 = m_nNowDay;
         }
+
+            //출석 부: the seventh day of an unbroken streak
+            if (MyInfo.Instance.SaveAttendCount == 7)
+            {
+                MyInfo.Instance.SaveAttendEnd = 1;
+
+                GameObject targetObj = GameObject.Find("DailyCheck");
+
+                targetObj.SetActive(false);
+            }
 
         // The streak count must be 1..7 here, because it indexes the seven stamps. The stamp
         // animation, particle effect and reward play only when the stamp object was found.
@@ -646,6 +646,11 @@ public class DailyAttend : MonoBehaviour
         // as fully shown and filled.
         for (int count = 1; count <= MyInfo.Instance.SaveAttendCount; count++)
         {
+            if (null == m_AniStampObj[count - 1])
+            {
+                continue;
+            }
+
             AnimatedAlpha alpha = m_AniStampObj[count - 1].GetComponentInChildren<AnimatedAlpha>();
             if (null != alpha)
             {
@@ -700,7 +705,7 @@ public class DailyAttend : MonoBehaviour
                 {
                     int nLastDay = DateTime.DaysInMonth(MyInfo.Instance.SaveYear, MyInfo.Instance.SaveMonth2);
 
-                    if (MyInfo.Instance.SaveDay - (MyInfo.Instance.SaveDay2 - nLastDay) == 1)
+                    if (MyInfo.Instance.SaveDay - (MyInfo.Instance.SaveDay2 - nLastDay) == 1 && MyInfo.Instance.SaveMonth == MyInfo.Instance.SaveMonth2 % 12 + 1)
                     {
                         MyInfo.Instance.SaveAttendCount += 1;
                     }

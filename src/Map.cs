@@ -838,6 +838,7 @@ public class Map : MonoBehaviour
 			
 			m_nCheckCrossColor=-1;
 			m_nSpecial=0;
+			m_IsCorss=false;
 			
 		}else if(m_nSpecial!=0)
 		{
@@ -1342,6 +1343,7 @@ public class Map : MonoBehaviour
 			
 			m_nCheckCrossColor=-1;
 			m_nSpecial=0;
+			m_IsCorss=false;
 			
 		}else if(m_nSpecial!=0)
 		{
@@ -1699,6 +1701,7 @@ public class Map : MonoBehaviour
 			
 			m_nCheckCrossColor=-1;
 			m_nSpecial=0;
+			m_IsCorss=false;
 
 		}else if(m_nSpecial!=0)
 		{
@@ -1880,7 +1883,10 @@ public class Map : MonoBehaviour
 										{
 											if(strImage[1].CompareTo(string.Format("Cross"))==0)
 											{
-												GamePlay.Instance.AreaSpecial(items[i].itemObject, false, true);
+												// IsCheckCross below fires a cross among the first three
+												if(3<=i){
+													GamePlay.Instance.AreaSpecial(items[i].itemObject, false, true);
+												}
 												break;
 											}
 										}
@@ -1959,7 +1965,10 @@ public class Map : MonoBehaviour
 										{
 											if(strImage[1].CompareTo(string.Format("Cross"))==0)
 											{
-												GamePlay.Instance.AreaSpecial(items[i].itemObject, false, true);
+												// IsCheckCross below fires a cross among the first three
+												if(3<=i){
+													GamePlay.Instance.AreaSpecial(items[i].itemObject, false, true);
+												}
 												break;
 											}
 										}
@@ -2046,7 +2055,10 @@ public class Map : MonoBehaviour
 										{
 											if(strImage[1].CompareTo(string.Format("Cross"))==0)
 											{
-												GamePlay.Instance.AreaSpecial(items[i].itemObject, false, true);
+												// IsCheckCross below fires a cross among the first three
+												if(3<=i){
+													GamePlay.Instance.AreaSpecial(items[i].itemObject, false, true);
+												}
 												break;
 											}
 										}
@@ -2129,7 +2141,10 @@ public class Map : MonoBehaviour
 										{
 											if(strImage[1].CompareTo(string.Format("Cross"))==0)
 											{
-												GamePlay.Instance.AreaSpecial(items[i].itemObject, false, true);
+												// IsCheckCross below fires a cross among the first three
+												if(3<=i){
+													GamePlay.Instance.AreaSpecial(items[i].itemObject, false, true);
+												}
 												break;
 											}
 										}
@@ -2146,19 +2161,6 @@ public class Map : MonoBehaviour
 							Combine combine = new Combine();
 							combine.AddItems(items);
 							combines.Add(combine);
-
-							if (combines.Count > 0)
-							{
-								GamePlay.Instance.UnHint();
-								
-								float fMakeTime = 0.1f;
-								
-								fMakeTime *= combines.Count;
-								
-								StartCoroutine(RemoveCombines(combines, false, false, fMakeTime, true, true));
-								
-								_IsDrop=true;
-							}
 						}
 						items.Clear();
 					}

@@ -39,13 +39,13 @@ public class MyInfo : MonoBehaviour
     /// Mask factor from 1 to 99, drawn once per instance. It is never zero, so the division in
     /// GetSeed is always defined.
     /// </summary>
-    private int m_RanSeed = UnityEngine.Random.Range(1, 100);
+    private int m_RanSeed;
 
     public int m_nHeart;
     /// <summary>
     /// Mask factor for m_nHeart. A real count of 5 with factor 40 is held as 200.
     /// </summary>
-    private int m_RanHeart = UnityEngine.Random.Range(1, 100);
+    private int m_RanHeart;
 
     public int[] m_ItemCount = new int[6];
 
@@ -53,14 +53,14 @@ public class MyInfo : MonoBehaviour
     /// <summary>
     /// Mask factor for m_nAttendChip, drawn independently of the others.
     /// </summary>
-    private int m_RanChip = UnityEngine.Random.Range(1, 100);
+    private int m_RanChip;
 
     public bool m_IsBoxMission;
 
     /// <summary>
     /// One factor shared by all six m_ItemCount slots.
     /// </summary>
-    private int m_RanItem = UnityEngine.Random.Range(1, 100);
+    private int m_RanItem;
 
     public int m_nCheckClearGrade;
 
@@ -70,14 +70,14 @@ public class MyInfo : MonoBehaviour
     /// Mask factor for m_nClearNum. A new value is drawn each run, so the array must be rebuilt
     /// through LoadClearNum and not carried over.
     /// </summary>
-    private int m_RanClear = UnityEngine.Random.Range(1, 100);
+    private int m_RanClear;
 
     // Enjoy, Enjoy Score 
     public int[] m_nEnjoyCnt = new int[60];
     /// <summary>
     /// Mask factor for m_nEnjoyCnt, used by UpdateEnjoyNum, GetEnjoyNum and LoadEnjoyNum.
     /// </summary>
-    private int m_RanEnjoy = UnityEngine.Random.Range(1, 100);
+    private int m_RanEnjoy;
 
     //주간미션용 변수
     public bool m_IsNext;
@@ -120,6 +120,13 @@ public class MyInfo : MonoBehaviour
 
     void Awake()
     {
+        m_RanSeed = UnityEngine.Random.Range(1, 100);
+        m_RanHeart = UnityEngine.Random.Range(1, 100);
+        m_RanChip = UnityEngine.Random.Range(1, 100);
+        m_RanItem = UnityEngine.Random.Range(1, 100);
+        m_RanClear = UnityEngine.Random.Range(1, 100);
+        m_RanEnjoy = UnityEngine.Random.Range(1, 100);
+
         // Keeps the object alive across scene loads, so the masked values and their factors stay
         // paired.
         DontDestroyOnLoad(this);
@@ -232,6 +239,10 @@ public class MyInfo : MonoBehaviour
                 // 13*3600 + 5*60 + 10 = 47110 seconds.
                 _nHour = _nHour + 12;
             }
+            else if (sDate[2].CompareTo("AM") == 0 && _nHour == 12)
+            {
+                _nHour = 0;
+            }
         }
 
         int _nPreHour = SaveTimeHour;
@@ -241,6 +252,10 @@ public class MyInfo : MonoBehaviour
         if (SaveTimePM.CompareTo("PM") == 0 && _nPreHour < 12)
         {
             _nPreHour = _nPreHour + 12;
+        }
+        else if (SaveTimePM.CompareTo("AM") == 0 && _nPreHour == 12)
+        {
+            _nPreHour = 0;
         }
 
         int _nMin = int.Parse(sTime[1]);

@@ -93,4 +93,22 @@ public class BoardTests
 		Assert.True( MissionManager.Instance.GetMission( MissionType.Score ).amount >= 300 );
 		Assert.NotEqual( "0/1000", Play.Label( "Label (Score)" ) );
 	}
+
+	[Fact]
+	public void MoveMakingTwoRunsRemovesThemAsOneMatch()
+	{
+		Level.Start( 1 );
+		Level.Paint();
+		// (6,0) blue and (6,1) green swap: green rows 6..8 of column 0, blue of column 1
+		Level.Set( 7, 0, ItemType.green );
+		Level.Set( 8, 0, ItemType.green );
+		Level.Set( 7, 1, ItemType.blue );
+		Level.Set( 8, 1, ItemType.blue );
+		Level.Tap( 6, 0 );
+		Level.Tap( 6, 1 );
+		Play.Run( "wait 4" );
+		// two runs of three in one removal: GetScore(5), no chain bonus
+		Assert.Equal( "600/1000", Play.Label( "Label (Score)" ) );
+		Assert.All( Map.Instance.squares, s => Assert.NotNull( s.item ) );
+	}
 }

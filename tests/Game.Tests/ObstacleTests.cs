@@ -157,6 +157,30 @@ public class ObstacleTests
 		public override int Next( int minValue, int maxValue ) { return minValue; }
 	}
 
+	class LastRandom : System.Random
+	{
+		public override int Next( int minValue, int maxValue ) { return maxValue - 1; }
+	}
+
+	[Fact]
+	public void QueuedSpecialsAreEachPlacedOnce()
+	{
+		Level.Start( 45 );
+		MyInfo.Instance.UpdateItemCount( 5, 2 );
+		MyInfo.Instance.UpdateItemCount( 4, 1 );
+		// two orange crosses queued, then an area blast refills nine cells
+		System.Random random = UnityEngine.Random.m_Random;
+		UnityEngine.Random.m_Random = new LastRandom();
+		Play.Run( "click Button (Item)-2", "click Button (Item)-2" );
+		UnityEngine.Random.m_Random = random;
+		Assert.Equal( new[] { (int)ItemType.ocross, (int)ItemType.ocross }, GamePlay.Instance.m_nSpecialItems );
+		Play.Run( "click Button (Item)-1" );
+		Level.Tap( 4, 4 );
+		Play.Run( "wait 4" );
+		Assert.Empty( GamePlay.Instance.m_nSpecialItems );
+		Assert.Equal( 2, Map.Instance.squares.FindAll( s => s.item != null && s.item.type == ItemType.orange && s.item.defaultImage.EndsWith( "-Cross" ) ).Count );
+	}
+
 	[Fact]
 	public void BonusTurnFiresASkillAtTheStageCountWithoutSpendingItems()
 	{

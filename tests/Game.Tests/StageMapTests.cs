@@ -182,11 +182,25 @@ public class StageMapTests
 		DailyAttend.SetAttend( 1, 1 );
 		Call( "ShowAttendPopup", 1, 1 );
 		Assert.Equal( 2, Pref( "SaveAttendCount" ) );
+
+		// the last day of January, then the first of April
+		Set( "SaveCheckAttend=1", "SaveMonth=1", "SaveMonth2=1", "SaveDay=31", "SaveDay2=31" );
+		DailyAttend.SetAttend( 1, 4 );
+		Call( "ShowAttendPopup", 1, 4 );
+		Assert.Equal( 1, Pref( "SaveAttendCount" ) );
 	}
 
 	[Fact]
 	public void CheckInClosesAfterTheSeventhDay()
 	{
+		// a day missed after the sixth: the streak starts again and the check-in stays open
+		DateTime before = DateTime.Today.AddDays( -2 );
+		Start( "SaveAttendCount=6", "SaveYear=" + before.Year, "SaveMonth=" + before.Month, "SaveDay=" + before.Day,
+			"SaveMonth2=" + before.Month, "SaveDay2=" + before.Day );
+		Assert.Equal( 1, Pref( "SaveAttendCount" ) );
+		Assert.Equal( 0, Pref( "SaveAttendEnd" ) );
+		Assert.NotNull( Obj( "DailyCheck" ) );
+
 		DateTime yesterday = DateTime.Today.AddDays( -1 );
 		Start( "SaveAttendCount=6", "SaveYear=" + yesterday.Year, "SaveMonth=" + yesterday.Month, "SaveDay=" + yesterday.Day,
 			"SaveMonth2=" + yesterday.Month, "SaveDay2=" + yesterday.Day );
