@@ -107,23 +107,19 @@ public class DailyAttend : MonoBehaviour
 
 			if( MyInfo.Instance.SaveQuest1 == 1 )
 			{
-				int val = MyInfo.Instance.GetQuestMgr().m_strQuestReward[0] * nCnt;
-				reward = val.ToString();
+				reward = (MyInfo.Instance.GetQuestMgr().m_strQuestReward[0] * nCnt).ToString();
 			}
 			else if( MyInfo.Instance.SaveQuest1 == 2 )
 			{
-				int val = MyInfo.Instance.GetQuestMgr().m_strQuestReward[1] * nCnt;
-				reward = val.ToString();
+				reward = (MyInfo.Instance.GetQuestMgr().m_strQuestReward[1] * nCnt).ToString();
 			}
 			else if( MyInfo.Instance.SaveQuest1 == 3 )
 			{
-				int val = MyInfo.Instance.GetQuestMgr().m_strQuestReward[2] * nCnt;
-				reward = val.ToString();
+				reward = (MyInfo.Instance.GetQuestMgr().m_strQuestReward[2] * nCnt).ToString();
 			}
 			else
 			{
-				int val = MyInfo.Instance.GetQuestMgr().m_strQuestReward[3] * nCnt;
-				reward = val.ToString();
+				reward = (MyInfo.Instance.GetQuestMgr().m_strQuestReward[3] * nCnt).ToString();
 			}
 		}
 		else if( nSel == 1 )
@@ -132,23 +128,19 @@ public class DailyAttend : MonoBehaviour
 
 			if( MyInfo.Instance.SaveQuest2 == 1 )
 			{
-				int val = MyInfo.Instance.GetQuestMgr().m_strQuestReward[0] * nCnt;
-				reward = val.ToString();
+				reward = (MyInfo.Instance.GetQuestMgr().m_strQuestReward[0] * nCnt).ToString();
 			}
 			else if( MyInfo.Instance.SaveQuest2 == 2 )
 			{
-				int val = MyInfo.Instance.GetQuestMgr().m_strQuestReward[1] * nCnt;
-				reward = val.ToString();
+				reward = (MyInfo.Instance.GetQuestMgr().m_strQuestReward[1] * nCnt).ToString();
 			}
 			else if( MyInfo.Instance.SaveQuest2 == 3 )
 			{
-				int val = MyInfo.Instance.GetQuestMgr().m_strQuestReward[2] * nCnt;
-				reward = val.ToString();
+				reward = (MyInfo.Instance.GetQuestMgr().m_strQuestReward[2] * nCnt).ToString();
 			}
 			else
 			{
-				int val = MyInfo.Instance.GetQuestMgr().m_strQuestReward[3] * nCnt;
-				reward = val.ToString();
+				reward = (MyInfo.Instance.GetQuestMgr().m_strQuestReward[3] * nCnt).ToString();
 			}
 		}
 		else
@@ -157,23 +149,19 @@ public class DailyAttend : MonoBehaviour
 
 			if( MyInfo.Instance.SaveQuest3 == 1 )
 			{
-				int val = MyInfo.Instance.GetQuestMgr().m_strQuestReward[0] * nCnt;
-				reward = val.ToString();
+				reward = (MyInfo.Instance.GetQuestMgr().m_strQuestReward[0] * nCnt).ToString();
 			}
 			else if( MyInfo.Instance.SaveQuest3 == 2 )
 			{
-				int val = MyInfo.Instance.GetQuestMgr().m_strQuestReward[1] * nCnt;
-				reward = val.ToString();
+				reward = (MyInfo.Instance.GetQuestMgr().m_strQuestReward[1] * nCnt).ToString();
 			}
 			else if( MyInfo.Instance.SaveQuest3 == 3 )
 			{
-				int val = MyInfo.Instance.GetQuestMgr().m_strQuestReward[2] * nCnt;
-				reward = val.ToString();
+				reward = (MyInfo.Instance.GetQuestMgr().m_strQuestReward[2] * nCnt).ToString();
 			}
 			else
 			{
-				int val = MyInfo.Instance.GetQuestMgr().m_strQuestReward[3] * nCnt;
-				reward = val.ToString();
+				reward = (MyInfo.Instance.GetQuestMgr().m_strQuestReward[3] * nCnt).ToString();
 			}
 		}
 

@@ -38,7 +38,7 @@ public class GamePlay : MonoBehaviour
 	private const float HINT_TIME=5f;
 	private const float SWAP_TIME=0.2f;
 
-	//obstacles, boosters, bonus turn (obstacles issue)
+	//obstacles, boosters, bonus turn
 	public bool m_IsMakeChoco=false;
 	public bool m_IsMakeBossAttack=false;
 	public bool IsCheckBossAttack=false;

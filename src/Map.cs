@@ -1881,7 +1881,7 @@ public class Map : MonoBehaviour
 										string[] strImage = items[i].defaultImage.Split(cImage);
 										if(1<strImage.Length)
 										{
-											if(strImage[1].CompareTo(string.Format("Cross"))==0)
+											if(strImage[1].CompareTo("Cross")==0)
 											{
 												// IsCheckCross below fires a cross among the first three
 												if(3<=i){
@@ -1963,7 +1963,7 @@ public class Map : MonoBehaviour
 										string[] strImage = items[i].defaultImage.Split(cImage);
 										if(1<strImage.Length)
 										{
-											if(strImage[1].CompareTo(string.Format("Cross"))==0)
+											if(strImage[1].CompareTo("Cross")==0)
 											{
 												// IsCheckCross below fires a cross among the first three
 												if(3<=i){
@@ -2053,7 +2053,7 @@ public class Map : MonoBehaviour
 										string[] strImage = items[i].defaultImage.Split(cImage);
 										if(1<strImage.Length)
 										{
-											if(strImage[1].CompareTo(string.Format("Cross"))==0)
+											if(strImage[1].CompareTo("Cross")==0)
 											{
 												// IsCheckCross below fires a cross among the first three
 												if(3<=i){
@@ -2139,7 +2139,7 @@ public class Map : MonoBehaviour
 										string[] strImage = items[i].defaultImage.Split(cImage);
 										if(1<strImage.Length)
 										{
-											if(strImage[1].CompareTo(string.Format("Cross"))==0)
+											if(strImage[1].CompareTo("Cross")==0)
 											{
 												// IsCheckCross below fires a cross among the first three
 												if(3<=i){
@@ -5864,7 +5864,7 @@ public class Map : MonoBehaviour
 			string[] strImage = _square.item.itemObject.itemScript.defaultImage.Split(cImage);
 			if(1<strImage.Length)
 			{
-				if(strImage[1].CompareTo(string.Format("Cross"))==0)
+				if(strImage[1].CompareTo("Cross")==0)
 				{
 					IsLinkCheck=true;
 					GamePlay.Instance.AreaSpecial(_square.item.itemObject, false, false);
@@ -5902,7 +5902,7 @@ public class Map : MonoBehaviour
 			string[] strImage = _square.item.itemObject.itemScript.defaultImage.Split(cImage);
 			if(1<strImage.Length)
 			{
-				if(strImage[1].CompareTo(string.Format("Cross"))==0)
+				if(strImage[1].CompareTo("Cross")==0)
 				{
 					IsLinkCheck=true;
 					GamePlay.Instance.AreaSpecial(_square.item.itemObject, true, false);
@@ -5977,7 +5977,7 @@ public class Map : MonoBehaviour
 		string[] strImage = obj1.itemScript.defaultImage.Split(cImage);
 		if(1<strImage.Length)
 		{
-			if(strImage[1].CompareTo(string.Format("Cross"))==0)
+			if(strImage[1].CompareTo("Cross")==0)
 			{
 				m_nCheckCrossColor = (int)obj1.itemScript.type;
 				GamePlay.Instance.AreaSpecial(obj1, false, true);
@@ -5989,7 +5989,7 @@ public class Map : MonoBehaviour
 		string[] strImage2 = obj2.itemScript.defaultImage.Split(cImage);
 		if(1<strImage2.Length)
 		{
-			if(strImage2[1].CompareTo(string.Format("Cross"))==0)
+			if(strImage2[1].CompareTo("Cross")==0)
 			{
 				m_nCheckCrossColor = (int)obj2.itemScript.type;
 				GamePlay.Instance.AreaSpecial(obj2, false, true);
@@ -6001,7 +6001,7 @@ public class Map : MonoBehaviour
 		string[] strImage3 = obj3.itemScript.defaultImage.Split(cImage);
 		if(1<strImage3.Length)
 		{
-			if(strImage3[1].CompareTo(string.Format("Cross"))==0)
+			if(strImage3[1].CompareTo("Cross")==0)
 			{
 				m_nCheckCrossColor = (int)obj3.itemScript.type;
 				GamePlay.Instance.AreaSpecial(obj3, false, true);
@@ -6033,17 +6033,17 @@ public class Map : MonoBehaviour
 			
 			// An unmatched name leaves m_nColor at its previous value, normally 0. The generators
 			// then fall back to a plain piece.
-			if(strName.CompareTo(string.Format("Item1"))==0){
+			if(strName.CompareTo("Item1")==0){
 				m_nColor=1;
-			}else if(strName.CompareTo(string.Format("Item2"))==0){
+			}else if(strName.CompareTo("Item2")==0){
 				m_nColor=2;
-			}else if(strName.CompareTo(string.Format("Item3"))==0){
+			}else if(strName.CompareTo("Item3")==0){
 				m_nColor=3;
-			}else if(strName.CompareTo(string.Format("Item4"))==0){
+			}else if(strName.CompareTo("Item4")==0){
 				m_nColor=4;
-			}else if(strName.CompareTo(string.Format("Item5"))==0){
+			}else if(strName.CompareTo("Item5")==0){
 				m_nColor=5;
-			}else if(strName.CompareTo(string.Format("Item6"))==0){
+			}else if(strName.CompareTo("Item6")==0){
 				m_nColor=6;
 			}
 			

@@ -150,7 +150,7 @@ public class MyInfo : MonoBehaviour
         {
             if (audioSources[i].name.CompareTo("BGM") == 0)
             {
-                bool isBGM = (IsBGSound == 1 ? true : false);
+                bool isBGM = IsBGSound == 1;
                 audioSources[i].mute = isBGM;
             }
 
@@ -162,7 +162,7 @@ public class MyInfo : MonoBehaviour
         {
             if (audioSources1[i].name.CompareTo("BGM") != 0)
             {
-                bool isEff = (IsEffSound == 1 ? true : false);
+                bool isEff = IsEffSound == 1;
                 audioSources1[i].mute = isEff;
             }
 

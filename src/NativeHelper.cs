@@ -221,7 +221,7 @@ public class NativeHelper : MonoBehaviour {
 		m_BuyFailPopup.transform.localScale = new Vector3( 1f, 1f, 1f );		
 		
 		GameObject btnBuy = GameObject.Find("Button (Purchase)");
-		UIButtonMessage btnBuyMessage = btnBuy.AddComponent<UIButtonMessage>() as UIButtonMessage;
+		UIButtonMessage btnBuyMessage = btnBuy.AddComponent<UIButtonMessage>();
 		btnBuyMessage.target = gameObject;
 		btnBuyMessage.trigger = UIButtonMessage.Trigger.OnClick;
 		btnBuyMessage.functionName = "OnClose";

@@ -618,12 +618,12 @@ public class StageMain : MonoBehaviour
 						int _nSec		= _flowTime % 60;
 					
 						string _Time 	= string.Format("{0}:{1:D2}", _nMin, _nSec);
-						_HeartTime.text = _Time.ToString();
+						_HeartTime.text = _Time;
 					}
 					else
 					{
 						string _Time = string.Format("{0}:{1:D2}", 0, _flowTime);
-						_HeartTime.text = _Time.ToString();
+						_HeartTime.text = _Time;
 					}
 	    		}
 	    		else
@@ -2812,11 +2812,11 @@ public class StageMain : MonoBehaviour
         string BtnName 					= string.Format("Stage-{0:N0}", nTemp);
 		if( MyInfo.Instance.SaveStage == 1001 )
         {
-			BtnName 					= string.Format("Stage-1001");
+			BtnName 					= "Stage-1001";
 		}
 		else if( MyInfo.Instance.SaveStage == 1002 )
 		{
-			BtnName 					= string.Format("Stage-1002");
+			BtnName 					= "Stage-1002";
 		}
 
         GameObject _objNavi 			= GameObject.Find(BtnName);
@@ -2855,11 +2855,11 @@ public class StageMain : MonoBehaviour
 		string ObjName1 				= string.Format("Stage-{0:N0}", m_nNowStage -1);
 		if( MyInfo.Instance.SaveStage == 1001 )
         {
-			ObjName1 					= string.Format("Stage-1001");
+			ObjName1 					= "Stage-1001";
 		}
 		else if( MyInfo.Instance.SaveStage == 1002 )
 		{
-			ObjName1 					= string.Format("Stage-1002");
+			ObjName1 					= "Stage-1002";
 		}
 
 		GameObject _obj1 				= GameObject.Find(ObjName1);
@@ -2910,11 +2910,11 @@ public class StageMain : MonoBehaviour
 		string ObjName 					= string.Format("Stage-{0:N0}", m_nNowStage);
 		if( MyInfo.Instance.SaveStage == 1001 )
         {
-			ObjName 					= string.Format("Stage-1001");
+			ObjName 					= "Stage-1001";
 		}
 		else if( MyInfo.Instance.SaveStage == 1002 )
 		{
-			ObjName 					= string.Format("Stage-1002");
+			ObjName 					= "Stage-1002";
 		}
 
 		GameObject _obj 				= GameObject.Find(ObjName);
