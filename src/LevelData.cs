@@ -82,7 +82,7 @@ public static class LevelData
 			int nMax = 0;
 			for(int row=0; row<Map.maxRow; row++)
 			{
-				if( 0 != m_nMap[row * Map.maxCol + col] )
+				if( (int)SquareType.empty != m_nMap[row * Map.maxCol + col] )
 				{
 					nMax = row;
 				}
@@ -94,7 +94,7 @@ public static class LevelData
 			int nMax = 0;
 			for(int col=0; col<Map.maxCol; col++)
 			{
-				if( 0 != m_nMap[row * Map.maxCol + col] )
+				if( (int)SquareType.empty != m_nMap[row * Map.maxCol + col] )
 				{
 					nMax = col;
 				}

@@ -750,7 +750,7 @@ public class Map : MonoBehaviour
 					int nItemType = GamePlay.Instance.m_nSpecialItems[0];
 					if(6==nItemType || 7==nItemType || 18==nItemType)
 					{
-						if( (int)itemTypes[idx]==0 )
+						if( itemTypes[idx]==ItemType.blue )
 						{
 							type = (ItemType)nItemType;
 							IsCheckSp=true;
@@ -1257,7 +1257,7 @@ public class Map : MonoBehaviour
 					int nItemType = GamePlay.Instance.m_nSpecialItems[0];
 					if(6==nItemType || 7==nItemType || 18==nItemType)
 					{
-						if( (int)itemTypes[idx]==0 )
+						if( itemTypes[idx]==ItemType.blue )
 						{
 							type = (ItemType)nItemType;
 							IsCheckSp=true;
@@ -1615,7 +1615,7 @@ public class Map : MonoBehaviour
 					int nItemType = GamePlay.Instance.m_nSpecialItems[0];
 					if(6==nItemType || 7==nItemType || 18==nItemType)
 					{
-						if( (int)itemTypes[idx]==0 )
+						if( itemTypes[idx]==ItemType.blue )
 						{
 							type = (ItemType)nItemType;
 							IsCheckSp=true;
@@ -2980,7 +2980,7 @@ public class Map : MonoBehaviour
 					if( m_nCheckDropCnt<(nMaxRow-row) )
 					{
 						Square _s = GetSquare(row+1, col);
-						if(_s!=null && 0==(int)_s.type){
+						if(_s!=null && SquareType.empty==_s.type){
 							m_nCheckDropCnt=1;
 						}else{
 							m_nCheckDropCnt=(nMaxRow-row);	//STAGE 1 map Height						

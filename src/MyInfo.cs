@@ -47,7 +47,7 @@ public class MyInfo : MonoBehaviour
     /// </summary>
     private int m_RanHeart;
 
-    public int[] m_ItemCount = new int[6];
+    public int[] m_ItemCount = new int[(int)E_ITEM_TYPE.TOTAL];
 
     public int m_nAttendChip;
     /// <summary>

@@ -2047,7 +2047,7 @@ public class StageMain : MonoBehaviour
 		}
 		else if( m_nRRewardType == 9 )
 		{
-			for( int i=0;i<6;i++ )
+			for( int i=0;i<(int)E_ITEM_TYPE.TOTAL;i++ )
 			{
 				int _yourItem = MyInfo.Instance.GetItemCount(i);
 				MyInfo.Instance.UpdateItemCount(i, _yourItem+1);
@@ -2409,7 +2409,7 @@ public class StageMain : MonoBehaviour
 			MyInfo.Instance.UpdateSeed(0);
 			UpdateRubs();
 
-			for( int i=0;i<6;i++ )
+			for( int i=0;i<(int)E_ITEM_TYPE.TOTAL;i++ )
 			{
 	        	MyInfo.Instance.UpdateItemCount(i, 1);
 			}
