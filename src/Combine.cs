@@ -52,13 +52,13 @@ public class Combine
 
 			if( 1 == nSpecial )
 			{
-				Map.Instance.m_nRaw = square.row;
+				Map.Instance.m_nRow = square.row;
 				Map.Instance.m_nCheckCol = square.col;
 			}
 			else if( 2 == nSpecial )
 			{
 				Map.Instance.m_nCol = square.col;
-				Map.Instance.m_nCheckRaw = square.row;
+				Map.Instance.m_nCheckRow = square.row;
 			}
 
 			DamageUnder(square);

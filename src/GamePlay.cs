@@ -176,9 +176,9 @@ public class GamePlay : MonoBehaviour
 
 		Square sq1 = item1.staySquare;
 		Square sq2 = item2.staySquare;
-		Map.Instance.m_nStayRaw = sq1.row;
+		Map.Instance.m_nStayRow = sq1.row;
 		Map.Instance.m_nStayCol = sq1.col;
-		Map.Instance.m_nTargetRaw = sq2.row;
+		Map.Instance.m_nTargetRow = sq2.row;
 		Map.Instance.m_nTargetCol = sq2.col;
 
 		item1.DropIn(sq2);
@@ -202,9 +202,9 @@ public class GamePlay : MonoBehaviour
 			item1.DropIn(sq1);
 			item2.DropIn(sq2);
 
-			Map.Instance.m_nStayRaw = -1;
+			Map.Instance.m_nStayRow = -1;
 			Map.Instance.m_nStayCol = -1;
-			Map.Instance.m_nTargetRaw = -1;
+			Map.Instance.m_nTargetRow = -1;
 			Map.Instance.m_nTargetCol = -1;
 
 			yield return new WaitForSeconds(SWAP_TIME);
@@ -571,7 +571,7 @@ public class GamePlay : MonoBehaviour
 	private void UpdateObstacleHud()
 	{
 		m_LabelBoss.text = string.Format("Boss {0}", m_nBossLife);
-		m_LabelBonus.text = string.Format("Bonus {0}/{1}", m_nBonusCnt, StageData.m_BonusTrunData[MyInfo.Instance.m_nStage].m_nMaxCnt);
+		m_LabelBonus.text = string.Format("Bonus {0}/{1}", m_nBonusCnt, StageData.m_BonusTurnData[MyInfo.Instance.m_nStage].m_nMaxCnt);
 		for(int i=0; i<m_nItemId.Length; i++)
 		{
 			if( 0 != m_nItemId[i] )
@@ -799,7 +799,7 @@ public class GamePlay : MonoBehaviour
 		}
 
 		m_nBonusCnt++;
-		if( StageData.m_BonusTrunData[MyInfo.Instance.m_nStage].m_nMaxCnt <= m_nBonusCnt )
+		if( StageData.m_BonusTurnData[MyInfo.Instance.m_nStage].m_nMaxCnt <= m_nBonusCnt )
 		{
 			m_nBonusCnt = 0;
 			StartCoroutine("OnBonusTurn", MyInfo.Instance.GetBonusTurnSkill());

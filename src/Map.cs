@@ -37,7 +37,7 @@ public class Map : MonoBehaviour
 	//speical item
 	public int m_nSpecial=0;
 	/// <summary>
-	/// Colour of the pending line special, 1..6, taken from the item object name in SDebug. 0 means
+	/// Colour of the pending line special, 1..6, taken from the item object name in RecordSpecial. 0 means
 	/// no colour recorded. In that case the generators fall back to a plain piece of the rolled
 	/// type.
 	/// </summary>
@@ -68,7 +68,7 @@ public class Map : MonoBehaviour
 	/// When true, the next generated piece becomes a cross of colour m_nCheckCrossColor. It is set
 	/// either by a crossing match or by a queued special item with type number above 17.
 	/// </summary>
-	public bool m_IsCorss=false;
+	public bool m_IsCross=false;
 	/// <summary>
 	/// One-shot override. The next generator call uses GamePlay's test item type instead of a
 	/// rolled one, then clears this flag.
@@ -79,9 +79,9 @@ public class Map : MonoBehaviour
 	/// Row/column of a pending line blast. -1 means none. LineSpecialBomb fires on whichever is
 	/// set. RemoveCombines waits on them, then clears both.
 	/// </summary>
-	public int m_nRaw=-1;
+	public int m_nRow=-1;
 	public int m_nCol=-1;
-	public int m_nCheckRaw=-1;
+	public int m_nCheckRow=-1;
 	public int m_nCheckCol=-1;
 	
 	/// <summary>
@@ -89,9 +89,9 @@ public class Map : MonoBehaviour
 	/// special on whichever of them was emptied. It only falls back to the match-derived anchor if
 	/// neither was.
 	/// </summary>
-	public int m_nTargetRaw=-1;
+	public int m_nTargetRow=-1;
 	public int m_nTargetCol=-1;
-	public int m_nStayRaw=-1;
+	public int m_nStayRow=-1;
 	public int m_nStayCol=-1;
 	
 	public bool m_IsSpecialLineFx=false;
@@ -105,7 +105,7 @@ public class Map : MonoBehaviour
 	/// the same type. Together with m_IsCheckCross and m_nCheckCross &gt;= 5, this is what makes
 	/// the next piece a cross.
 	/// </summary>
-	public bool IsCrossIng=false;
+	public bool IsCrossing=false;
 	public int nCrossRow=-1;
 	public int nCrossCol=-1;
 
@@ -121,12 +121,12 @@ public class Map : MonoBehaviour
 	private int nCheckCrossCol3=-1;
 
 	/// <summary>
-	/// Anchor cell for a four-in-a-row line special, recorded by SDebug.
+	/// Anchor cell for a four-in-a-row line special, recorded by RecordSpecial.
 	/// </summary>
 	private int m_nSRow=-1;
 	private int m_nSCol=-1;
 	/// <summary>
-	/// Anchor cell for a five-or-more special, recorded by SDebug.
+	/// Anchor cell for a five-or-more special, recorded by RecordSpecial.
 	/// </summary>
 	private int m_nSSRow=-1;
 	private int m_nSSCol=-1;
@@ -140,7 +140,7 @@ public class Map : MonoBehaviour
 	/// Single-item combines gathered by LinkCheckCombine/LinkCheckCombine2. LinkRemove hands them
 	/// to RemoveCombines in one batch.
 	/// </summary>
-	private List<Combine> Linkcombines=new List<Combine>();
+	private List<Combine> LinkCombines=new List<Combine>();
 
 	//down
 	private int m_nCheckDropCnt=-1;
@@ -153,7 +153,7 @@ public class Map : MonoBehaviour
 	/// <summary>
 	/// Re-entry guard for CheckEmptyDrop. A call made while a cycle is still waiting does nothing.
 	/// </summary>
-	private bool m_IsDropIng=false;
+	private bool m_IsDropping=false;
 
 	/// <summary>
 	/// Guards against planting the scripted near-match more than once per fill. IsStartCheck covers
@@ -174,7 +174,7 @@ public class Map : MonoBehaviour
 	/// </summary>
 	private int m_nTutoAddCnt=0;
 	/// <summary>
-	/// Round-robin cursor through the allowed colours in GetItemPosion, used for waves with nCheck
+	/// Round-robin cursor through the allowed colours in GetItemPosition, used for waves with nCheck
 	/// &gt;= 3. It wraps to 0 when it reaches the list size.
 	/// </summary>
 	private int m_nItemCnt=0;
@@ -817,7 +817,7 @@ public class Map : MonoBehaviour
 			item = new Item(ItemType.Special);
 			m_IsSpecialS=false;
 
-		}else if(m_IsCorss)
+		}else if(m_IsCross)
 		{
 			ItemType type2 = (ItemType)m_nCheckCrossColor;
 			if(ItemType.blue==type2){
@@ -838,7 +838,7 @@ public class Map : MonoBehaviour
 			
 			m_nCheckCrossColor=-1;
 			m_nSpecial=0;
-			m_IsCorss=false;
+			m_IsCross=false;
 			
 		}else if(m_nSpecial!=0)
 		{
@@ -896,7 +896,7 @@ public class Map : MonoBehaviour
 			{
 				int nItemType = GamePlay.Instance.m_nSpecialItems[0];
 				if(17<nItemType){
-					m_IsCorss=true;
+					m_IsCross=true;
 				}else{
 					m_nSpecial=1;
 				}
@@ -1060,14 +1060,14 @@ public class Map : MonoBehaviour
 
 		
 		Item item = null;
-		// Also clears m_IsCorss. A five-match that also crossed produces one Special rather than a
+		// Also clears m_IsCross. A five-match that also crossed produces one Special rather than a
 		// Special now and a cross later.
 		if(m_IsSpecialS)
 		{
 			item = new Item(ItemType.Special);
 			m_IsSpecialS=false;
-			m_IsCorss=false;
-		}else if(m_IsCorss)
+			m_IsCross=false;
+		}else if(m_IsCross)
 		{
 			ItemType type2 = (ItemType)m_nCheckCrossColor;
 			if(ItemType.blue==type2){
@@ -1092,7 +1092,7 @@ public class Map : MonoBehaviour
 		}else if(m_nSpecial!=0)
 		{
 			// Orientation is swapped relative to GenItem: m_nSpecial 2 gives the h-line, 1 the
-			// v-line. SDebug sets 1 for horizontal runs, so a horizontal four here yields the
+			// v-line. RecordSpecial sets 1 for horizontal runs, so a horizontal four here yields the
 			// v-line variant.
 			if(1==m_nColor){
 				if(2==m_nSpecial){
@@ -1322,7 +1322,7 @@ public class Map : MonoBehaviour
 			item = new Item(ItemType.Special);
 			m_IsSpecialS=false;
 
-		}else if(m_IsCorss)
+		}else if(m_IsCross)
 		{
 			ItemType type2 = (ItemType)m_nCheckCrossColor;
 			if(ItemType.blue==type2){
@@ -1343,7 +1343,7 @@ public class Map : MonoBehaviour
 			
 			m_nCheckCrossColor=-1;
 			m_nSpecial=0;
-			m_IsCorss=false;
+			m_IsCross=false;
 			
 		}else if(m_nSpecial!=0)
 		{
@@ -1396,7 +1396,7 @@ public class Map : MonoBehaviour
 			{
 				int nItemType = GamePlay.Instance.m_nSpecialItems[0];
 				if(17<nItemType){
-					m_IsCorss=true;
+					m_IsCross=true;
 				}else{
 					m_nSpecial=1;
 				}
@@ -1419,7 +1419,7 @@ public class Map : MonoBehaviour
 	/// three in a line with the two pieces on that side. Example: left neighbour blue and the one
 	/// beyond it blue rules out blue.
 	/// </summary>
-	public Item GetItemPosion(Square square, int nCnt, int nCheck)
+	public Item GetItemPosition(Square square, int nCnt, int nCheck)
 	{
 		if ( square.type == SquareType.empty)
 		{
@@ -1438,19 +1438,19 @@ public class Map : MonoBehaviour
 			bool flag = true;
 			if (col > 1)
 			{
-				bool IsTure=true;
+				bool IsNearDiff=true;
 				Square nextSquare = GetSquare(row, col - 1);
 				if ( nextSquare.CanMoveItemOut() )
 				{
 					ItemType itemType = nextSquare.item.type;
 					if ((int)itemType == typeInt)
 					{
-						IsTure=false;
+						IsNearDiff=false;
 					}
 				}
 				// The far cell is checked only when the near one already matches. A single
 				// matching neighbour does not exclude the colour.
-				if(!IsTure)
+				if(!IsNearDiff)
 				{
 					if ( col > 2 )
 					{
@@ -1468,17 +1468,17 @@ public class Map : MonoBehaviour
 			}
 			if (col < maxCol - 1)
 			{
-				bool IsTure=true;
+				bool IsNearDiff=true;
 				Square nextSquare = GetSquare(row, col + 1);
 				if ( nextSquare.CanMoveItemOut() )
 				{
 					ItemType itemType = nextSquare.item.type;
 					if ((int)itemType == typeInt)
 					{
-						IsTure=false;
+						IsNearDiff=false;
 					}
 				}
-				if(!IsTure)
+				if(!IsNearDiff)
 				{
 					if ( col < maxCol - 2 )
 					{
@@ -1496,17 +1496,17 @@ public class Map : MonoBehaviour
 			}
 			if (row > 1)
 			{
-				bool IsTure=true;
+				bool IsNearDiff=true;
 				Square nextSquare = GetSquare(row - 1, col);
 				if ( nextSquare.CanMoveItemOut() )
 				{	
 					ItemType itemType = nextSquare.item.type;
 					if ((int)itemType == typeInt)
 					{
-						IsTure=false;
+						IsNearDiff=false;
 					}
 				}
-				if(!IsTure)
+				if(!IsNearDiff)
 				{
 					if ( row > 2 )
 					{
@@ -1524,17 +1524,17 @@ public class Map : MonoBehaviour
 			}
 			if (row < maxRow - 1)
 			{
-				bool IsTure=true;
+				bool IsNearDiff=true;
 				Square nextSquare = GetSquare(row + 1, col);
 				if ( nextSquare.CanMoveItemOut() )
 				{	
 					ItemType itemType = nextSquare.item.type;
 					if ((int)itemType == typeInt)
 					{
-						IsTure=false;
+						IsNearDiff=false;
 					}
 				}
-				if(!IsTure)
+				if(!IsNearDiff)
 				{
 					if ( row < maxRow - 2 )
 					{
@@ -1680,7 +1680,7 @@ public class Map : MonoBehaviour
 			item = new Item(ItemType.Special);
 			m_IsSpecialS=false;
 
-		}else if(m_IsCorss)
+		}else if(m_IsCross)
 		{
 			ItemType type2 = (ItemType)m_nCheckCrossColor;
 			if(ItemType.blue==type2){
@@ -1701,7 +1701,7 @@ public class Map : MonoBehaviour
 			
 			m_nCheckCrossColor=-1;
 			m_nSpecial=0;
-			m_IsCorss=false;
+			m_IsCross=false;
 
 		}else if(m_nSpecial!=0)
 		{
@@ -1754,7 +1754,7 @@ public class Map : MonoBehaviour
 			{
 				int nItemType = GamePlay.Instance.m_nSpecialItems[0];
 				if(17<nItemType){
-					m_IsCorss=true;
+					m_IsCross=true;
 				}else{
 					m_nSpecial=1;
 				}
@@ -1835,7 +1835,7 @@ public class Map : MonoBehaviour
 							int _nRow=-1;
 							int _nCol=-1;
 							// Anchor for the special: the fourth item for runs longer than three,
-							// otherwise the first. SDebug uses it only for runs of four or more.
+							// otherwise the first. RecordSpecial uses it only for runs of four or more.
 							if(items.Count>3){
 								_nRow = items[3].itemObject.itemScript.staySquare.row;
 								_nCol = items[3].itemObject.itemScript.staySquare.col;
@@ -1892,9 +1892,9 @@ public class Map : MonoBehaviour
 										}
 									}
 									
-									// nHor 1 marks a horizontal run, so SDebug records the
+									// nHor 1 marks a horizontal run, so RecordSpecial records the
 									// horizontal line-special direction.
-									SDebug(items.Count, 1, items[0].itemObject.name, _nRow, _nCol);
+									RecordSpecial(items.Count, 1, items[0].itemObject.name, _nRow, _nCol);
 								}
 							}
 
@@ -1974,7 +1974,7 @@ public class Map : MonoBehaviour
 										}
 									}
 									
-									SDebug(items.Count, 1, items[0].itemObject.name, _nRow, _nCol);
+									RecordSpecial(items.Count, 1, items[0].itemObject.name, _nRow, _nCol);
 								}
 							}
 
@@ -2028,7 +2028,7 @@ public class Map : MonoBehaviour
 								   || nCheckCrossRow3==items[2].itemObject.itemScript.staySquare.row && nCheckCrossCol3==items[2].itemObject.itemScript.staySquare.col )
 								{
 									IsCross=false;
-									IsCrossIng=true;
+									IsCrossing=true;
 								}
 							}
 
@@ -2065,7 +2065,7 @@ public class Map : MonoBehaviour
 									}
 									
 									// nHor 0 marks a vertical run.
-									SDebug(items.Count, 0, items[0].itemObject.name, _nRow, _nCol);
+									RecordSpecial(items.Count, 0, items[0].itemObject.name, _nRow, _nCol);
 								}
 							}
 
@@ -2114,7 +2114,7 @@ public class Map : MonoBehaviour
 								   || nCheckCrossRow3==items[2].itemObject.itemScript.staySquare.row && nCheckCrossCol3==items[2].itemObject.itemScript.staySquare.col )
 								{
 									IsCross=false;
-									IsCrossIng=true;
+									IsCrossing=true;
 								}
 							}
 							
@@ -2150,7 +2150,7 @@ public class Map : MonoBehaviour
 										}
 									}
 
-									SDebug(items.Count, 0, items[0].itemObject.name, _nRow, _nCol);
+									RecordSpecial(items.Count, 0, items[0].itemObject.name, _nRow, _nCol);
 								}
 							}
 
@@ -2189,7 +2189,7 @@ public class Map : MonoBehaviour
 			m_IsSpecialLineFx=false;
 			IsSwapLineBomb=false;
 			
-			m_nRaw=-1;
+			m_nRow=-1;
 			m_nCol=-1;
 
 		}
@@ -2297,12 +2297,12 @@ public class Map : MonoBehaviour
 		
 		// A cross is armed only when all three hold: several runs in the batch, m_nCheckCross of
 		// at least 5, and a crossing detected in the scan.
-		if(m_IsCheckCross==true && 5<=m_nCheckCross && IsCrossIng==true)
+		if(m_IsCheckCross==true && 5<=m_nCheckCross && IsCrossing==true)
 		{
-			m_IsCorss=true;
+			m_IsCross=true;
 		}
 		
-		IsCrossIng=false;
+		IsCrossing=false;
 		
 		m_IsCheckCross=false;
 		m_nCheckCross=0;
@@ -2320,7 +2320,7 @@ public class Map : MonoBehaviour
 				Square squaress = GetSquare(row, m_nStayCol);
 				if( squaress!=null && squaress.type!=SquareType.empty && squaress.item==null )
 				{
-					if(row==m_nStayRaw){
+					if(row==m_nStayRow){
 						for (int col = 0; col < maxCol; col++) {
 							if(col==m_nStayCol){
 								Square square = GetSquare(row, m_nStayCol);
@@ -2328,9 +2328,9 @@ public class Map : MonoBehaviour
 								Item item = SpecialGenItem(square);
 								item.DropIn(square);
 								
-								m_nTargetRaw=-1;
+								m_nTargetRow=-1;
 								m_nTargetCol=-1;
-								m_nStayRaw=-1;
+								m_nStayRow=-1;
 								m_nStayCol=-1;
 								
 								IsCheck=true;
@@ -2343,7 +2343,7 @@ public class Map : MonoBehaviour
 				Square squaret = GetSquare(row, m_nTargetCol);
 				if( squaret!=null && squaret.type!=SquareType.empty && squaret.item==null )
 				{
-					if(row==m_nTargetRaw){
+					if(row==m_nTargetRow){
 						for (int col = 0; col < maxCol; col++) {
 							if(col==m_nTargetCol){
 								Square square = GetSquare(row, m_nTargetCol);
@@ -2351,9 +2351,9 @@ public class Map : MonoBehaviour
 								Item item = SpecialGenItem(square);
 								item.DropIn(square);
 								
-								m_nTargetRaw=-1;
+								m_nTargetRow=-1;
 								m_nTargetCol=-1;
-								m_nStayRaw=-1;
+								m_nStayRow=-1;
 								m_nStayCol=-1;
 								
 								IsCheck=true;
@@ -2384,14 +2384,14 @@ public class Map : MonoBehaviour
 					}
 				}
 			}
-		}else if(m_IsCorss){
+		}else if(m_IsCross){
 			bool IsCheck=false;
 			for (int row=0; row<maxRow; row++){
 				
 				Square squaress = GetSquare(row, m_nStayCol);
 				if( squaress!=null && squaress.type!=SquareType.empty && squaress.item==null )
 				{
-					if(row==m_nStayRaw){
+					if(row==m_nStayRow){
 						for (int col = 0; col < maxCol; col++) {
 							if(col==m_nStayCol){
 								Square square = GetSquare(row, m_nStayCol);
@@ -2399,12 +2399,12 @@ public class Map : MonoBehaviour
 								Item item = SpecialGenItem(square);
 								item.DropIn(square);
 								
-								m_nTargetRaw=-1;
+								m_nTargetRow=-1;
 								m_nTargetCol=-1;
-								m_nStayRaw=-1;
+								m_nStayRow=-1;
 								m_nStayCol=-1;
 								
-								m_IsCorss=false;
+								m_IsCross=false;
 								IsCheck=true;
 							}
 						}
@@ -2414,7 +2414,7 @@ public class Map : MonoBehaviour
 				Square squaret = GetSquare(row, m_nTargetCol);
 				if( squaret!=null && squaret.type!=SquareType.empty && squaret.item==null )
 				{
-					if(row==m_nTargetRaw){
+					if(row==m_nTargetRow){
 						for (int col = 0; col < maxCol; col++) {
 							if(col==m_nTargetCol){
 								Square square = GetSquare(row, m_nTargetCol);
@@ -2422,12 +2422,12 @@ public class Map : MonoBehaviour
 								Item item = SpecialGenItem(square);
 								item.DropIn(square);
 								
-								m_nTargetRaw=-1;
+								m_nTargetRow=-1;
 								m_nTargetCol=-1;
-								m_nStayRaw=-1;
+								m_nStayRow=-1;
 								m_nStayCol=-1;
 								
-								m_IsCorss=false;
+								m_IsCross=false;
 								IsCheck=true;
 							}
 						}
@@ -2449,7 +2449,7 @@ public class Map : MonoBehaviour
 									nCrossRow=-1;
 									nCrossCol=-1;
 									
-									m_IsCorss=false;
+									m_IsCross=false;
 								}
 							}
 						}
@@ -2464,7 +2464,7 @@ public class Map : MonoBehaviour
 				bool IsCheck=false;
 				for (int col = 0; col < maxCol; col++) {
 					
-					Square squaress = GetSquare(m_nStayRaw, col);
+					Square squaress = GetSquare(m_nStayRow, col);
 					if( squaress!=null && squaress.type!=SquareType.empty && squaress.item==null )
 					{
 						if(col==m_nStayCol){
@@ -2475,9 +2475,9 @@ public class Map : MonoBehaviour
 									Item item = SpecialGenItem(square);
 									item.DropIn(square);
 									
-									m_nTargetRaw=-1;
+									m_nTargetRow=-1;
 									m_nTargetCol=-1;
-									m_nStayRaw=-1;
+									m_nStayRow=-1;
 									m_nStayCol=-1;
 									
 									IsCheck=true;
@@ -2486,7 +2486,7 @@ public class Map : MonoBehaviour
 						}
 					}
 
-					Square squaret = GetSquare(m_nTargetRaw, col);
+					Square squaret = GetSquare(m_nTargetRow, col);
 					if( squaret!=null && squaret.type!=SquareType.empty && squaret.item==null )
 					{
 						if(col==m_nTargetCol){
@@ -2497,9 +2497,9 @@ public class Map : MonoBehaviour
 									Item item = SpecialGenItem(square);
 									item.DropIn(square);
 									
-									m_nTargetRaw=-1;
+									m_nTargetRow=-1;
 									m_nTargetCol=-1;
-									m_nStayRaw=-1;
+									m_nStayRow=-1;
 									m_nStayCol=-1;
 									
 									IsCheck=true;
@@ -2535,7 +2535,7 @@ public class Map : MonoBehaviour
 					Square squaress = GetSquare(row, m_nStayCol);
 					if( squaress!=null && squaress.type!=SquareType.empty && squaress.item==null )
 					{
-						if(row==m_nStayRaw){
+						if(row==m_nStayRow){
 							for (int col = 0; col < maxCol; col++) {
 								if(col==m_nSCol){
 									Square square = GetSquare(row, m_nSCol);
@@ -2543,9 +2543,9 @@ public class Map : MonoBehaviour
 									Item item = SpecialGenItem(square);
 									item.DropIn(square);
 									
-									m_nTargetRaw=-1;
+									m_nTargetRow=-1;
 									m_nTargetCol=-1;
-									m_nStayRaw=-1;
+									m_nStayRow=-1;
 									m_nStayCol=-1;
 									
 									IsCheck=true;
@@ -2557,7 +2557,7 @@ public class Map : MonoBehaviour
 					Square squaret = GetSquare(row, m_nTargetCol);
 					if( squaret!=null && squaret.type!=SquareType.empty && squaret.item==null )
 					{
-						if(row==m_nTargetRaw){
+						if(row==m_nTargetRow){
 							for (int col = 0; col < maxCol; col++) {
 								if(col==m_nSCol){
 									Square square = GetSquare(row, m_nSCol);
@@ -2565,9 +2565,9 @@ public class Map : MonoBehaviour
 									Item item = SpecialGenItem(square);
 									item.DropIn(square);
 									
-									m_nTargetRaw=-1;
+									m_nTargetRow=-1;
 									m_nTargetCol=-1;
-									m_nStayRaw=-1;
+									m_nStayRow=-1;
 									m_nStayCol=-1;
 									
 									IsCheck=true;
@@ -2605,24 +2605,24 @@ public class Map : MonoBehaviour
 		
 		// A line blast is pending, so the refill waits one 0.1 s step per cell the blast travels.
 		// Example: a column of 8 playable rows waits 0.8 s. A row blast alone waits a single step.
-		if(-1!=m_nRaw || -1!=m_nCol)
+		if(-1!=m_nRow || -1!=m_nCol)
 		{
 			int nMax=0;
 			if(m_nCol!=-1)
 			{
 				nMax = MyInfo.Instance.GetMaxRow(m_nCol);
 			}else{
-				nMax = MyInfo.Instance.GetMaxCol(m_nRaw);
+				nMax = MyInfo.Instance.GetMaxCol(m_nRow);
 			}
 			
-			if((m_nRaw!=-1 && m_nCol==-1)){
+			if((m_nRow!=-1 && m_nCol==-1)){
 				nMax=1;
 			}
 			
-			m_nRaw=-1;
+			m_nRow=-1;
 			m_nCol=-1;
 			
-			m_nCheckRaw=-1;
+			m_nCheckRow=-1;
 			m_nCheckCol=-1;
 			
 			float fDelay=0.1f;
@@ -2718,13 +2718,13 @@ public class Map : MonoBehaviour
 				      SquareType.block_emptynormal == square.type) ){
 					if (square.item==null) 
 					{
-						Square topRight = GetSquare(row + 1, col-1);
-						if (topRight!=null && topRight.item != null && !topRight.CanDropItemOut()) 
+						Square topLeft = GetSquare(row + 1, col-1);
+						if (topLeft!=null && topLeft.item != null && !topLeft.CanDropItemOut()) 
 						{
 							int nCheck = GetCheckBlockRow(col);
-							if(nCheck==topRight.row+1)
+							if(nCheck==topLeft.row+1)
 							{
-								Square top = GetSquare(topRight.row-1, topRight.col);
+								Square top = GetSquare(topLeft.row-1, topLeft.col);
 								if(top!=null && top.type!=SquareType.empty)
 								{
 									return true;
@@ -2815,15 +2815,15 @@ public class Map : MonoBehaviour
 				      SquareType.block_emptynormal == square.type) ){
 					if (square.item==null) 
 					{
-						Square topRight = GetSquare(row + 1, col-1);
-						if (topRight!=null && topRight.item != null && !topRight.CanDropItemOut()) 
+						Square topLeft = GetSquare(row + 1, col-1);
+						if (topLeft!=null && topLeft.item != null && !topLeft.CanDropItemOut()) 
 						{
 							int nCheck = GetCheckBlockRow(col);
-							if(nCheck>=topRight.row)
+							if(nCheck>=topLeft.row)
 							{
 
-								Square top = GetSquare(topRight.row-1, topRight.col);
-								Square bt=GetSquare(topRight.row+1, topRight.col);
+								Square top = GetSquare(topLeft.row-1, topLeft.col);
+								Square bt=GetSquare(topLeft.row+1, topLeft.col);
 								if(top!=null && top.type!=SquareType.empty)
 								{
 									return true;
@@ -2990,7 +2990,7 @@ public class Map : MonoBehaviour
 			}
 		}
 
-		// Seeds the colour-cycling cursor in GetItemPosion from the wave count.
+		// Seeds the colour-cycling cursor in GetItemPosition from the wave count.
 		m_nItemCnt=m_nCheckDropCnt;
 
 		for (int i = 0; i < m_nCheckDropCnt; i++) {
@@ -3027,7 +3027,7 @@ public class Map : MonoBehaviour
 					if(0>= m_nCheckDropCnt){
 						m_nCheckDropCnt=1;
 					}
-					Item item = GetItemPosion(square, 1, nCheck);
+					Item item = GetItemPosition(square, 1, nCheck);
 					item.DropIn2(square);
 
 					Square _sq = GetEmptySquare(col);
@@ -3466,14 +3466,14 @@ public class Map : MonoBehaviour
 
 	/// <summary>
 	/// One refill cycle. It spawns waves, waits 0.1 s per wave, and then tries at most one kind of
-	/// diagonal slide. Every branch clears m_IsDropIng before starting the next cycle, so the next
+	/// diagonal slide. Every branch clears m_IsDropping before starting the next cycle, so the next
 	/// call is not ignored.
 	/// </summary>
 	IEnumerator CheckEmptyDrop(float fTime)
 	{
-		if( !m_IsDropIng )
+		if( !m_IsDropping )
 		{
-			m_IsDropIng=true;
+			m_IsDropping=true;
 			
 			StartCoroutine( "OnMakeEmptyDropDown" );
 			
@@ -3491,29 +3491,29 @@ public class Map : MonoBehaviour
 			//Block
 			if( !IsDropLeft && IsCheckEmptyDropRight() )
 			{
-				m_IsDropIng=false;
+				m_IsDropping=false;
 				IsDropRight=true;
 				CheckEmptyDropRight_();
 				SetEmptyDrop(0);
 			}else if( !IsDropRight && IsCheckEmptyDropLeft() )
 			{
-				m_IsDropIng=false;
+				m_IsDropping=false;
 				IsDropLeft=true;
 				CheckEmptyDropLeft_();
 				SetEmptyDrop(0);
 			}else if( !IsDropLeft && !IsDropRight && IsCheckEmptyDropRight2() )
 			{
-				m_IsDropIng=false;
+				m_IsDropping=false;
 				SetEmptyDropRight2();
 				SetEmptyDrop(0);
 			}else if( !IsDropLeft && !IsDropRight && IsCheckEmptyDropLeft2() )
 			{
-				m_IsDropIng=false;
+				m_IsDropping=false;
 				SetEmptyDropLeft2();
 				SetEmptyDrop(0);
 
 			}else{
-				m_IsDropIng=false;
+				m_IsDropping=false;
 				SetEmptyDropDown();
 			}
 
@@ -5876,7 +5876,7 @@ public class Map : MonoBehaviour
 
 		Combine combine = new Combine();
 		combine.AddItems(items);
-		Linkcombines.Add(combine);
+		LinkCombines.Add(combine);
 		items.Clear();
 	}
 	
@@ -5914,7 +5914,7 @@ public class Map : MonoBehaviour
 
 		Combine combine = new Combine();
 		combine.AddItems(items);
-		Linkcombines.Add(combine);
+		LinkCombines.Add(combine);
 		items.Clear();
 	}
 
@@ -5924,7 +5924,7 @@ public class Map : MonoBehaviour
 	/// </summary>
 	public void LinkRemove(float fMakeTime, bool IsShowScore, bool IsSound)
 	{
-		if(Linkcombines.Count==0){
+		if(LinkCombines.Count==0){
 			return;
 		}
 
@@ -5932,14 +5932,14 @@ public class Map : MonoBehaviour
 
 		bool _IsCheck=true;
 
-		if(IsCrossIng){
+		if(IsCrossing){
 			_IsCheck=false;
 		}
 
-		StartCoroutine(RemoveCombines(Linkcombines,_IsCheck,false,fMakeTime,IsShowScore, IsSound));
+		StartCoroutine(RemoveCombines(LinkCombines,_IsCheck,false,fMakeTime,IsShowScore, IsSound));
 		// The list object itself was passed to the coroutine, and RemoveCombines empties it as it
 		// works. Clearing here leaves it empty either way.
-		Linkcombines.Clear();
+		LinkCombines.Clear();
 	}
 
 	/// <summary>
@@ -5948,20 +5948,20 @@ public class Map : MonoBehaviour
 	/// </summary>
 	public void LineSpecialBomb()
 	{
-		if(-1!=m_nRaw){
+		if(-1!=m_nRow){
 
 			if(!GamePlay.Instance.IsEnd){
-				GamePlay.Instance.LineASpecial(m_nRaw, m_nCheckCol, 0, true, true);
+				GamePlay.Instance.LineASpecial(m_nRow, m_nCheckCol, 0, true, true);
 			}else{
-				GamePlay.Instance.LineASpecial(m_nRaw, m_nCheckCol, 0, false, true);
+				GamePlay.Instance.LineASpecial(m_nRow, m_nCheckCol, 0, false, true);
 			}
 		}
 		
 		if(-1!=m_nCol){
 			if(!GamePlay.Instance.IsEnd){
-				GamePlay.Instance.LineBSpecial(m_nCol, m_nCheckRaw, 0, true, true);
+				GamePlay.Instance.LineBSpecial(m_nCol, m_nCheckRow, 0, true, true);
 			}else{
-				GamePlay.Instance.LineBSpecial(m_nCol, m_nCheckRaw, 0, false, true);
+				GamePlay.Instance.LineBSpecial(m_nCol, m_nCheckRow, 0, false, true);
 			}
 		}
 	}
@@ -6018,7 +6018,7 @@ public class Map : MonoBehaviour
 	/// direction from nHor, colour from the item object's name "Item1".."Item6". Five or more give
 	/// the Special piece. Three records nothing.
 	/// </summary>
-	private void SDebug(int nCnt, int nHor, string strName, int _nRow, int _nCol)
+	private void RecordSpecial(int nCnt, int nHor, string strName, int _nRow, int _nCol)
 	{
 		if(nCnt==4)
 		{

@@ -28,11 +28,11 @@ public class MyInfo : MonoBehaviour
     /// <summary>
     /// Indexed by column: 8 entries, so valid columns are 0 to 7.
     /// </summary>
-    public int[] m_nRow = new int[8];
+    public int[] m_nMaxRow = new int[8];
     /// <summary>
     /// Indexed by row: 9 entries, so valid rows are 0 to 8.
     /// </summary>
-    public int[] m_nCol = new int[9];
+    public int[] m_nMaxCol = new int[9];
 
     public int m_nSeed;
     /// <summary>
@@ -1510,28 +1510,28 @@ public class MyInfo : MonoBehaviour
     }
 
     /// <summary>
-    /// Stores the maximum row for a column, so nCol indexes m_nRow and must be 0 to 7.
+    /// Stores the maximum row for a column, so nCol indexes m_nMaxRow and must be 0 to 7.
     /// </summary>
     public void SetMaxRow(int nCol, int nRow)
     {
-        m_nRow[nCol] = nRow;
+        m_nMaxRow[nCol] = nRow;
     }
 
     public int GetMaxRow(int nCol)
     {
-        return m_nRow[nCol];
+        return m_nMaxRow[nCol];
     }
 
     /// <summary>
-    /// Stores the maximum column for a row, so nRow indexes m_nCol and must be 0 to 8.
+    /// Stores the maximum column for a row, so nRow indexes m_nMaxCol and must be 0 to 8.
     /// </summary>
     public void SetMaxCol(int nRow, int nCol)
     {
-        m_nCol[nRow] = nCol;
+        m_nMaxCol[nRow] = nCol;
     }
 
     public int GetMaxCol(int nRow)
     {
-        return m_nCol[nRow];
+        return m_nMaxCol[nRow];
     }
 }

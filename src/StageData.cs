@@ -45,14 +45,14 @@ public class StageData : MonoBehaviour {
     public static Item[] m_ItemData;
 
     [System.Serializable]
-    public class BonusTrun
+    public class BonusTurn
     {
         public int m_nMaxCnt;
     }
 
-    public BonusTrun[] m_BonusTrun;
+    public BonusTurn[] m_BonusTrun;
 
-    public static BonusTrun[] m_BonusTrunData;
+    public static BonusTurn[] m_BonusTurnData;
 
     [System.Serializable]
     public class Grade
@@ -90,10 +90,10 @@ public class StageData : MonoBehaviour {
             m_ItemData[i] = m_Item[i];
         }
 
-        m_BonusTrunData = new BonusTrun[m_BonusTrun.Length];
+        m_BonusTurnData = new BonusTurn[m_BonusTrun.Length];
         for (int i = 0; i < m_BonusTrun.Length; i++)
         {
-            m_BonusTrunData[i] = m_BonusTrun[i];
+            m_BonusTurnData[i] = m_BonusTrun[i];
         }
 
         // An empty Inspector array gives an empty static array, not null.

@@ -61,7 +61,7 @@ public class BoardTests
 			MyInfo.Instance.GetCheckMission( 3 ), MyInfo.Instance.GetCheckMission( 4 ), MyInfo.Instance.GetCheckMission( 5 ) } );
 		Assert.Equal( 1, MyInfo.Instance.GetCheckMission( 11 ) );
 		Assert.Equal( 3, map.m_nCheckCross );
-		Assert.Equal( 4, map.m_nRaw );
+		Assert.Equal( 4, map.m_nRow );
 		Assert.Equal( 4, map.m_nCheckCol );
 		Assert.Null( map.GetSquare( 4, 3 ).item );
 		Assert.Equal( SquareType.block_glass, map.GetSquare( 4, 2 ).type );

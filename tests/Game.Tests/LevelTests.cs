@@ -76,7 +76,7 @@ public class LevelTests
 		Assert.Same( item1, Map.Instance.GetSquare( 0, 0 ).item );
 		Assert.Same( item2, Map.Instance.GetSquare( 0, 1 ).item );
 		Assert.Equal( new Vector3( Map.MAP_START_X, Map.MAP_START_Y, 0 ), item1.itemObject.transform.localPosition );
-		Assert.Equal( -1, Map.Instance.m_nTargetRaw );
+		Assert.Equal( -1, Map.Instance.m_nTargetRow );
 		Assert.Equal( "12", Play.Label( "Label (Move)" ) );
 	}
 
