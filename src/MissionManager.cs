@@ -44,15 +44,14 @@ public class MissionManager
 	public bool IsWin()
 	{
         // Only the Score goal decides the result; other goals are read but never fail the level.
-        foreach (Mission missions in LevelData.requestMissions)
+        foreach (Mission mission in LevelData.requestMissions)
 		{
-			Mission request = missions;
 			// Throws if InitScore was not given this goal type, since GetMission then returns
 			// null.
-			int missionScores = GetMission(request.type).amount;
-			int MyMissionScores = MyInfo.Instance.m_nMissionScore;
-			if (missions.type == MissionType.Score) {
-				if (missionScores < MyMissionScores)
+			int score = GetMission(mission.type).amount;
+			int goalScore = MyInfo.Instance.m_nMissionScore;
+			if (mission.type == MissionType.Score) {
+				if (score < goalScore)
 					return false;
 			}
 		}

@@ -70,7 +70,7 @@ public class StageMain : MonoBehaviour
 	private int m_nItemUse2				= 0;
 	private int m_nItemUse3				= 0;
 
-	private bool IsRulletStart			= false;
+	private bool IsRouletteStart			= false;
 
 	private int m_nDayCnt				= 0;
 
@@ -983,7 +983,7 @@ public class StageMain : MonoBehaviour
 
 	private void UpdateItemCheckCnt( int nSel, bool IsUp )
 	{
-		int m_nItemCheckCnt				= 0;
+		int _nItemCheckCnt				= 0;
 
 		if( nSel == 0 )
 		{
@@ -996,7 +996,7 @@ public class StageMain : MonoBehaviour
 				m_nItemCheckSel1 			-= 1;
 			}
 
-			m_nItemCheckCnt					 = m_nItemCheckSel1;
+			_nItemCheckCnt					 = m_nItemCheckSel1;
 		}
 		else if( nSel == 1 )
 		{
@@ -1009,7 +1009,7 @@ public class StageMain : MonoBehaviour
 				m_nItemCheckSel2 			-= 1;
 			}
 
-			m_nItemCheckCnt					 = m_nItemCheckSel2;
+			_nItemCheckCnt					 = m_nItemCheckSel2;
 		}
 		else if( nSel == 2 )
 		{
@@ -1022,7 +1022,7 @@ public class StageMain : MonoBehaviour
 				m_nItemCheckSel3 			-= 1;
 			}
 
-			m_nItemCheckCnt					 = m_nItemCheckSel3;
+			_nItemCheckCnt					 = m_nItemCheckSel3;
 		}
 		else if( nSel == 3 )
 		{
@@ -1035,7 +1035,7 @@ public class StageMain : MonoBehaviour
 				m_nItemCheckSel4 			-= 1;
 			}
 
-			m_nItemCheckCnt					 = m_nItemCheckSel4;
+			_nItemCheckCnt					 = m_nItemCheckSel4;
 		}
 		else if( nSel == 4 )
 		{
@@ -1048,7 +1048,7 @@ public class StageMain : MonoBehaviour
 				m_nItemCheckSel5 			-= 1;
 			}
 
-			m_nItemCheckCnt					 = m_nItemCheckSel5;
+			_nItemCheckCnt					 = m_nItemCheckSel5;
 		}
 		else if( nSel == 5 )
 		{
@@ -1061,7 +1061,7 @@ public class StageMain : MonoBehaviour
 				m_nItemCheckSel6 			-= 1;
 			}
 
-			m_nItemCheckCnt					 = m_nItemCheckSel6;
+			_nItemCheckCnt					 = m_nItemCheckSel6;
 		}
 		else if( nSel == 6 )
 		{
@@ -1074,7 +1074,7 @@ public class StageMain : MonoBehaviour
 				m_nItemCheckSel7 			-= 1;
 			}
 
-			m_nItemCheckCnt					 = m_nItemCheckSel7;
+			_nItemCheckCnt					 = m_nItemCheckSel7;
 		}
 		else if( nSel == 7 )
 		{
@@ -1087,10 +1087,10 @@ public class StageMain : MonoBehaviour
 				m_nItemCheckSel8 			-= 1;
 			}
 
-			m_nItemCheckCnt					 = m_nItemCheckSel8;
+			_nItemCheckCnt					 = m_nItemCheckSel8;
 		}
 		
-		UpdateCheckUpDownBtn( m_nItemCheckCnt, nSel );
+		UpdateCheckUpDownBtn( _nItemCheckCnt, nSel );
 
 		int _nPrice 					= m_nExchangeItem1;
 
@@ -1107,7 +1107,7 @@ public class StageMain : MonoBehaviour
 			_nPrice 					= m_nExchangeItem4;
 		}
 
-		int _nTotal 					= _nPrice * (m_nItemCheckCnt+1);
+		int _nTotal 					= _nPrice * (_nItemCheckCnt+1);
 
 		string strName					= string.Format("Label (RubPrice)-{0:N0}", nSel);
 		
@@ -1119,7 +1119,7 @@ public class StageMain : MonoBehaviour
 		
 		GameObject _objName 			= GameObject.Find( strName1 );
 		UILabel _LabelName 				= _objName.GetComponent<UILabel>();
-		_LabelName.text 				=(m_nItemCheckCnt+1).ToString();
+		_LabelName.text 				=(_nItemCheckCnt+1).ToString();
 	}
 
 	private void UpdateCheckUpDownBtn(int nItemCheckSel, int nSel)
@@ -1836,8 +1836,8 @@ public class StageMain : MonoBehaviour
 			int _nChip = PackageItemMgr.m_PackItemData[0].m_PackItemItem2Num;
 			int _nItem = PackageItemMgr.m_PackItemData[0].m_PackItemItem3Num;
 			
-			int _yourRuts = MyInfo.Instance.GetSeed();
-			MyInfo.Instance.UpdateSeed(_yourRuts+_nRubs);
+			int _yourRubs = MyInfo.Instance.GetSeed();
+			MyInfo.Instance.UpdateSeed(_yourRubs+_nRubs);
 			UpdateRubs();
 
 			int _yourChip = MyInfo.Instance.GetItemCount(0);
@@ -1857,8 +1857,8 @@ public class StageMain : MonoBehaviour
 			int _nRubs = PackageItemMgr.m_PackItemData[1].m_PackItemItem1Num;
 			int _nHeart = PackageItemMgr.m_PackItemData[1].m_PackItemItem2Num;
 			
-			int _yourRuts = MyInfo.Instance.GetSeed();
-			MyInfo.Instance.UpdateSeed(_yourRuts+_nRubs);
+			int _yourRubs = MyInfo.Instance.GetSeed();
+			MyInfo.Instance.UpdateSeed(_yourRubs+_nRubs);
 			UpdateRubs();
 
 			int _yourHeart = MyInfo.Instance.GetHeart();
@@ -1881,8 +1881,8 @@ public class StageMain : MonoBehaviour
 			int _nChip = PackageItemMgr.m_PackItemData[2].m_PackItemItem2Num;
 			int _nHeart = PackageItemMgr.m_PackItemData[2].m_PackItemItem3Num;
 			
-			int _yourRuts = MyInfo.Instance.GetSeed();
-			MyInfo.Instance.UpdateSeed(_yourRuts+_nRubs);
+			int _yourRubs = MyInfo.Instance.GetSeed();
+			MyInfo.Instance.UpdateSeed(_yourRubs+_nRubs);
 			UpdateRubs();
 
 			int _yourChip = MyInfo.Instance.GetChip();
@@ -1918,8 +1918,8 @@ public class StageMain : MonoBehaviour
 			int _yourItem3 = MyInfo.Instance.GetItemCount(5);
 			MyInfo.Instance.UpdateItemCount(5, _yourItem3+_nItem3);
 			
-			int _yourRuts = MyInfo.Instance.GetSeed();
-			MyInfo.Instance.UpdateSeed(_yourRuts+_nRubs);
+			int _yourRubs = MyInfo.Instance.GetSeed();
+			MyInfo.Instance.UpdateSeed(_yourRubs+_nRubs);
 			UpdateRubs();
 
 			ShowItemBuyResultPopup( true, 3 );
@@ -1952,7 +1952,7 @@ public class StageMain : MonoBehaviour
 	{
 		m_RStartLight.SetActive(true);
 
-		IsRulletStart = false;
+		IsRouletteStart = false;
 		Destroy(m_RouletteResultPopupObj);
 
 		GameObject _objStart 			= GameObject.Find( "Button (Start)" );
@@ -2170,7 +2170,7 @@ public class StageMain : MonoBehaviour
 		MyInfo.Instance.UpdateChip( _nChip-1 );
 		UpdateAttendChip();
 
-		IsRulletStart = true;
+		IsRouletteStart = true;
 
 		SoundEffect.Instance.PlaySound(SoundEffect.Roulette, 0, true);
 
@@ -2179,7 +2179,7 @@ public class StageMain : MonoBehaviour
 	
 	private void OnREnd()
 	{
-		if( !IsRulletStart )
+		if( !IsRouletteStart )
 		{
 			Destroy(m_RoulettePopupObj);
 		}
@@ -2187,7 +2187,7 @@ public class StageMain : MonoBehaviour
 	
 	private void OnRoulette()
 	{
-		IsRulletStart = false;
+		IsRouletteStart = false;
 
 		GameObject PopupObj		= GameObject.Find( "Popup" );
 		m_RoulettePopupObj 	= (GameObject)Instantiate(Resources.Load("Prefabs/Popup/Roulette"));
@@ -2887,13 +2887,13 @@ public class StageMain : MonoBehaviour
         _trans.duration 				= 1.5f;
         _trans.ignoreTimeScale 			= false;
 		
-		bool _bIsLight 					= false;
+		bool _bIsRight 					= false;
 		if( (_obj.transform.localPosition.x) > (_obj1.transform.localPosition.x) )
 		{
-			_bIsLight					= true;
+			_bIsRight					= true;
 		}
 
-		if( _bIsLight )
+		if( _bIsRight )
 		{
 			_aniNavi.transform.localScale 	= new Vector3(-1, 1, 1);
 		}
@@ -3238,27 +3238,27 @@ public class StageMain : MonoBehaviour
 	{
 		Destroy(m_LockPopup);
 
-		int _nTempChip = 0;
-		int _nNeedChip = 60;
+		int _nFlowerCnt = 0;
+		int _nNeedFlower = 60;
 
 		if( MyInfo.Instance.SaveUnLock1 == 0 )
 		{
 	    	for(int i=0;i<20;i++)
 			{
-				_nTempChip += MyInfo.Instance.GetClearNum(i);
+				_nFlowerCnt += MyInfo.Instance.GetClearNum(i);
 			}
-			_nNeedChip = 60;
+			_nNeedFlower = 60;
 		}
 		else if( MyInfo.Instance.SaveUnLock2 == 0 )
 		{
 			for(int i=0;i<40;i++)
 			{
-				_nTempChip += MyInfo.Instance.GetClearNum(i);
+				_nFlowerCnt += MyInfo.Instance.GetClearNum(i);
 			}
-			_nNeedChip = 120;
+			_nNeedFlower = 120;
 		}
 
-		if( _nTempChip < _nNeedChip )
+		if( _nFlowerCnt < _nNeedFlower )
 		{
 			GameObject _objPopup 			= GameObject.Find("Popup");
 
@@ -3294,29 +3294,29 @@ public class StageMain : MonoBehaviour
 		{
 			if( null == m_LockPopup )
 			{
-			int _nTempChip = 0;
-			int _nNeedChip = 60;
+			int _nFlowerCnt = 0;
+			int _nNeedFlower = 60;
 
 			if( MyInfo.Instance.SaveUnLock1 == 0 )
 			{
 	    		for(int i=0;i<20;i++)
 					{
-						_nTempChip += MyInfo.Instance.GetClearNum(i);
+						_nFlowerCnt += MyInfo.Instance.GetClearNum(i);
 					}
-					_nNeedChip = 60;
+					_nNeedFlower = 60;
 			}
 			else if( MyInfo.Instance.SaveUnLock2 == 0 )
 			{
 				for(int i=0;i<40;i++)
 					{
-						_nTempChip += MyInfo.Instance.GetClearNum(i);
+						_nFlowerCnt += MyInfo.Instance.GetClearNum(i);
 					}
-					_nNeedChip = 120;
+					_nNeedFlower = 120;
 			}
 
 			GameObject _objPopup 		= GameObject.Find("Popup");
 
-			if( _nTempChip < _nNeedChip )
+			if( _nFlowerCnt < _nNeedFlower )
 			{
 				m_LockPopup				= (GameObject)Instantiate(Resources.Load("Prefabs/Popup/Unlock Stage (ByRMB)"));
 			}
@@ -4181,11 +4181,11 @@ public class StageMain : MonoBehaviour
 		MyInfo.Instance.UpdateSound();
 	}
 
-	private void SetRewardComplete( GameObject obj, int nType, bool IsPoup )
+	private void SetRewardComplete( GameObject obj, int nType, bool IsPopup )
 	{
 		GameObject _objDone 		= null;
 		
-		if( IsPoup )
+		if( IsPopup )
 		{
 			_objDone 		= (GameObject)Instantiate(Resources.Load("Prefabs/Popup/Daily Mission (Complete) noAni"));
 		}
