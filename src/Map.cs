@@ -1801,8 +1801,6 @@ public class Map : MonoBehaviour
 	/// </summary>
 	public bool CheckCombine()
 	{
-		bool _IsDrop = false;
-		
 		// Cleared per scan so a crossing can only be detected against a horizontal run from this
 		// scan.
 		nCheckCrossRow1=-1;
@@ -2194,7 +2192,7 @@ public class Map : MonoBehaviour
 
 		}
 
-		return _IsDrop;
+		return false;
 	}
 
 	/// <summary>
